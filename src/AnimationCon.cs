@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimationCon : MonoBehaviour
+{
+    public void Decade()
+    {
+        ObjectPool.instance.Return(transform.parent.gameObject);
+    }
+}

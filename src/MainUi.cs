@@ -1,0 +1,28 @@
+/*
+ * Registers the main screen with the UI manager as MainUi on the normal root, without hiding other
+ * screens or playing audio, under the NoDestroy policy.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+public class MainUi : BaseUi
+{
+    protected override void InitUiOnAwake()
+    {
+        base.InitUiOnAwake();
+        
+    }
+
+    protected override void InitDataOnAwake()
+    {
+        base.InitDataOnAwake();
+        uiid = E_UIID.MainUi;
+        uiType.ShowUiMode = E_ShowUIMode.DoNothing;
+        uiType.UiRootType = E_UiRootType.Normal;
+        uiType.audio = E_Audio.NotPlay;
+        uiType.destroyType = E_DestroyType.NoDestroy;
+    }
+
+}

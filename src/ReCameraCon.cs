@@ -1,0 +1,110 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ReCameraCon : MonoBehaviour
+{
+    List<GameObject> bullets = new List<GameObject>();
+    List<GameObject> IEffs = new List<GameObject>();
+    List<GameObject> Ides = new List<GameObject>();
+    List<GameObject> EAreas = new List<GameObject>();
+    public void Start()
+    {
+        if (Singleton<GlobalDatas>.Instance.IsReData)
+        {
+            StartCoroutine(ReAll());
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+    }
+    IEnumerator ReAll()
+    {
+         ReBullet();
+         ReInsEffect();
+         ReInsDestroy();
+         ReInsElementArea();
+        yield return new WaitForSeconds(.25f);
+        dd();
+        dd1();
+        dd2();
+        Destroy(gameObject);
+    }
+    public virtual void ReBullet()
+    {
+        BulletType ps1 = BulletType.PistolsBullet;
+        var lens= Singleton<GlobalDatas>.Instance.GetEnumLen(ps1);
+        for (int i = 0; i < lens; i++)
+        {
+            if (i != 6)
+            {
+                var game1 = Instantiate(Resources.Load<GameObject>("GamePrefabs/QXPrefab/" + (BulletType)i), transform.position + Vector3.forward, Quaternion.identity);
+                game1.GetComponent<BulletCon>().ReDestroy();
+                bullets.HasAdd(game1);
+            }
+        }
+    }
+    public void dd()
+    {
+        foreach (var item in bullets)
+        {
+            Destroy(item.gameObject);
+        }
+    }
+
+
+    private void ReInsEffect()
+    {
+        InsEffect ps1 = InsEffect.Smoke;
+        var lens = Singleton<GlobalDatas>.Instance.GetEnumLen(ps1);
+        for (int i = 0; i < lens; i++)
+        {
+                var game1 =(GameObject) ObjectPool.instance.Get("QXPrefab/" + (InsEffect)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+10), Quaternion.identity);
+                IEffs.Add(game1);
+        }
+    }
+    private void dd1()
+    {
+        for (int i = 0; i < IEffs.Count; i++)
+        {
+            ObjectPool.instance.Return(IEffs[i]);
+        }
+    }
+    private void ReInsDestroy()
+    {
+        DestroyType item = DestroyType.Boom_NotATK;
+        var lens = Singleton<GlobalDatas>.Instance.GetEnumLen(item);
+        for (int i = 0; i < lens; i++)
+        {
+            if (i!=1)
+            {
+                var game1 = (GameObject)ObjectPool.instance.Get("QXPrefab/" + (DestroyType)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+ 10), Quaternion.identity);
+                Ides.Add(game1);
+            }
+        }
+    }
+    private void dd2()
+    {
+        for (int i = 0; i < Ides.Count; i++)
+        {
+            ObjectPool.instance.Return(Ides[i]);
+        }
+    }
+    private void ReInsElementArea()
+    {
+        var game1 = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Fire"), transform.position + Vector3.forward, Quaternion.identity);
+        var game2 = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Poison"), game1.transform.position + Vector3.forward*6, Quaternion.identity);
+        var game3 = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Frozen"), game2.transform.position + Vector3.forward * 6, Quaternion.identity);
+        EAreas.Add(game1);
+        EAreas.Add(game2);
+        EAreas.Add(game3);
+    }
+    private void dd3()
+    {
+        foreach (var item in EAreas)
+        {
+            Destroy(item.gameObject);
+        }
+    }
+}
