@@ -67,7 +67,7 @@ public class AdsController : UnitySingleton<AdsController> {
         switch (adsType)
         {
             // Sets timeScale back to 1 before reviving, so play resumes at normal speed.
-            case E_AdsType.Resurgence:
+            case E_AdsType.Resurrection:
                 //复活
                 Time.timeScale = 1;
                 //恢复背景音乐

@@ -82,7 +82,7 @@ public static class AllStatic
     /// <summary>
     /// 随机x,y,z的三个为正负1和0的数
     /// </summary>
-    public static Vector3 RanNormal(this Vector3 v3)
+    public static Vector3 RanNormal()
     {
         Vector3 v31;
         v31.x = Random.Range(-1f, 1.1f);

@@ -23,7 +23,7 @@ public class BulletCon : BulletClass
                 SetthisTime(Time.timeSinceLevelLoad);isen = true;
                 return; }
             EnterLife(Time.timeSinceLevelLoad);
-            FlyBullet(transform, EBullet.Speed);
+            FlyBullet(transform, (float)EBullet.Speed);
         }
         else { timer -= Time.fixedDeltaTime; }
     }

@@ -2,14 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-public enum ElementType
-{
-    None,
-    Fire,
-    Frozen,
-    Poison,
-    Oil,
-}
 public class ElementScript : MonoBehaviour
 {
     public ElementType type;//当前元素的类型

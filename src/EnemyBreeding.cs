@@ -21,8 +21,8 @@ public class EnemyBreeding : MonoBehaviour {
             Eid = callCfg.EnemyCfgID;
             Number = callCfg.Number;
             callMod = (CallMod)Enum.Parse(typeof(CallMod), callCfg.CallMod);
-            CallTimer = callCfg.CD;
-            CallCD = Time.timeSinceLevelLoad + callCfg.CD;
+            CallTimer = (float)callCfg.CD;
+            CallCD = Time.timeSinceLevelLoad + (float)callCfg.CD;
         } catch (Exception e) { Debug.LogError(e); }
     }
 

@@ -101,9 +101,9 @@ public class EnemyClass : PlayerAndEnemyClass
 
             basicData.HP = HP = Mathf.RoundToInt(edc.HP * GlobalDatas.Instance.AllProblem_Str.HPfactor_mod);
 
-            basicData.ATK = ATK = PlayerPrefs.GetInt("Close") <= 1 ? edc.ATK : edc.ATK * GlobalDatas.Instance.AllProblem_Str.Atk_mod;
+            basicData.ATK = ATK = PlayerPrefs.GetInt("Close") <= 1 ? (float)edc.ATK : (float)edc.ATK * GlobalDatas.Instance.AllProblem_Str.Atk_mod;
 
-            basicData.CD = CD = (edc.IsBossObj) ? (float)edc.CD : Mathf.Max(edc.CD * GlobalDatas.Instance.AllProblem_Str.Flowlines_mod, 0.001f);
+            basicData.CD = CD = (edc.IsBossObj) ? (float)edc.CD : Mathf.Max((float)edc.CD * GlobalDatas.Instance.AllProblem_Str.Flowlines_mod, 0.001f);
                
                 
            
@@ -222,7 +222,7 @@ public class EnemyClass : PlayerAndEnemyClass
         }
         else//精英怪参数调整
         {
-            Eliteodds = onSmallClose.Mdatas.Eliteodds;
+            Eliteodds = (float)onSmallClose.Mdatas.Eliteodds;
             if (UnityEngine.Random.Range(1, 101) < Eliteodds)
             {
                 string[] sts = onSmallClose.Mdatas.ExVal.GetSplit_Fun(',');
@@ -2316,7 +2316,7 @@ public class EnemyClass : PlayerAndEnemyClass
     /// <param name="Endtimer"></param>
     /// <param name="atkTimer"></param>
     /// <param name="ATK"></param>
-    public virtual void AddExStatus(ExceptionStatus status,float Endtimer, float atkTimer,int ATK)
+    public virtual void AddExStatus(ExceptionStatus status,float Endtimer = 1, float atkTimer = 0,int ATK = 0)
     {
         if (IsBoss)
         {

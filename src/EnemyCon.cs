@@ -51,7 +51,7 @@ public class EnemyCon : EnemyClass
     {
         if (transform.position.y <= -10)
         {
-            Death(0);
+            Death(0, null, false);
             return;
         }
         if (!Status(EnemyStatus.DeadBody))

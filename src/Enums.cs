@@ -26,6 +26,9 @@ public enum AudioType
 {
     Fight,
     UI,
+    StartUi,
+    CloseBGM,
+    other,
 }
 
 public enum BreakType
@@ -48,6 +51,11 @@ public enum BulletType
     SplitiBullet,
     HurlBullet,
     PerakBullet,
+    BulletGun,
+    LightBullet,
+    TriangleBullet,
+    CircleBullet,
+    FlyingFloorBullet,
 }
 
 public enum CallMod
@@ -74,6 +82,7 @@ public enum DestroyType
     Smoke,
     Boom_ATK,
     Popcorn,
+    none,
 }
 
 public enum Direction_enum
@@ -236,6 +245,7 @@ public enum EnemyType
     Null,
     PlayFly,
     StopBuff,
+    ZuDang,
 }
 
 /// <summary>
@@ -249,12 +259,14 @@ public enum ExceptionStatus
     Poison,
     Burns,
     Frozen,
+    ExNull = Null,
 }
 
 public enum InsEffect
 {
     Smoke,
     LightBeam,
+    none,
 }
 
 public enum PlayerStatus
@@ -295,4 +307,11 @@ public enum WeaponType
     ConBreakoutSword,
     RotaToRotaSword,
     LoockSword,
+    BulletGun,
+    TripleBullet,
+    CrowdBullet,
+    Shotgun,
+    LightBullet,
+    SplitiBullet,
+    TriangleBullet,
 }

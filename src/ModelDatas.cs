@@ -30,7 +30,7 @@ public class ModelDatas : MonoBehaviour {
     /// </summary>
     /// <param name="t"></param>
     /// <returns></returns>
-    public IEnumerator WhiteMaterial(float t) {
+    public IEnumerator WhiteMaterial(float t = 0.1f) {
         if (meshRenderers[0].sharedMaterial != Black && meshRenderers[0].sharedMaterial != White) {
             for (int i = 0; i < meshRenderers.Length; i++) {
                 if (White == null) {

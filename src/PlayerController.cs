@@ -150,7 +150,7 @@ public class PlayerController : MonoBehaviour
         var enemyList = GameObject.Find("EnemyList").transform;
         playerUi = GameObject.Find("PlayerUi(Clone)").GetComponent<PlayerUi>();
         playerWeapon = GetComponent<PlayerWeapon>();
-        shootTime = ShootDis * playerWeapon.Weapon.ShootTime;
+        shootTime = ShootDis * (float)playerWeapon.Weapon.ShootTime;
         mainCamera = Camera.main.gameObject;
         footstepsSource.volume = AudioManager.Instance.AudioValue * 0;
         int index = UnityEngine.Random.Range(0, footstepsClip.Length);
@@ -189,7 +189,7 @@ public class PlayerController : MonoBehaviour
                 if (playerWeapon.Weapon.WeaponType == 0 || playerWeapon.Weapon.WeaponType == 1 || playerWeapon.Weapon.WeaponType == 5)//单发武器  霰弹功能
                 {
                     Shoot();//子弹
-                    shootTime = ShootDis * playerWeapon.Weapon.ShootTime;
+                    shootTime = ShootDis * (float)playerWeapon.Weapon.ShootTime;
                 }
                 if (playerWeapon.Weapon.WeaponType == 2)//激光枪
                 {
@@ -337,7 +337,7 @@ public class PlayerController : MonoBehaviour
                        0, CalculaAngle(x, y) - 90, 0);
 
                     }
-                    GetComponent<Rigidbody>().velocity = new Vector3(x * speed*((100+gift.AddSpeed)/100f)*playerWeapon.Weapon.PlayerSpeed, GetComponent<Rigidbody>().velocity.y, y * speed * ((100 + gift.AddSpeed)/100f) * playerWeapon.Weapon.PlayerSpeed); //给球施加力
+                    GetComponent<Rigidbody>().velocity = new Vector3(x * speed*((100+gift.AddSpeed)/100f)*(float)playerWeapon.Weapon.PlayerSpeed, GetComponent<Rigidbody>().velocity.y, y * speed * ((100 + gift.AddSpeed)/100f) * (float)playerWeapon.Weapon.PlayerSpeed); //给球施加力
 
                 }
                 else
@@ -776,12 +776,12 @@ public class PlayerController : MonoBehaviour
                     if (playerWeapon.Weapon.WeaponType == 2)
                     {
                         InstanceBullet();//子弹
-                        shootTime = ShootDis * playerWeapon.Weapon.ShootTime;
+                        shootTime = ShootDis * (float)playerWeapon.Weapon.ShootTime;
                     }
                     else if (playerWeapon.Weapon.WeaponType == 3)
                     {
                         InstanceBullet();//子弹
-                        shootTime = ShootDis * playerWeapon.Weapon.ShootTime;
+                        shootTime = ShootDis * (float)playerWeapon.Weapon.ShootTime;
                         if (gatherImg != null)
                         {
                             gatherImg.fillAmount = 0;

@@ -209,7 +209,7 @@ public class PlayerGift : MonoBehaviour
     private void InitPlayerPrefabs()
     {
         AddAttackCount = PlayerPrefs.GetInt("AddAttack");
-        AddEnergyCount = PlayerPrefs.GetInt("AddAttack");
+        AddEnergyCount = PlayerPrefs.GetInt("AddEnergy");
         AddHpCount = PlayerPrefs.GetInt("AddHp");
         AddMpCount = PlayerPrefs.GetInt("AddMp");
         AddRollDisCount = PlayerPrefs.GetInt("AddRollDis");

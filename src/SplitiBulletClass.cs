@@ -26,7 +26,7 @@ public class SplitiBulletClass : BulletClass
             b1.transform.parent = transform;
             b1.transform.localEulerAngles = Vector3.zero;
             b1.transform.localScale = Vector3.one;
-            timer = _BySpBulletCfg.Timing;
+            timer = (float)_BySpBulletCfg.Timing;
             splitParent = b1.transform;
             b1.GetComponent<BulletCon>().SetData(Singleton<CfgController>.Instance.ReadEBullet(EBullet.ID));
     }
@@ -61,7 +61,7 @@ public class SplitiBulletClass : BulletClass
                     }
                     else
                     {
-                        timer = _BySpBulletCfg.Timing;
+                        timer = (float)_BySpBulletCfg.Timing;
                     }
                 }
             }
@@ -98,7 +98,7 @@ public class SplitiBulletClass : BulletClass
                     bullet.transform.parent = tran;
                     bullet.transform.localPosition = v3[t];
                     bullet.transform.localEulerAngles = v30[t];
-                    bullet.transform.localScale = Vector3.one * e_Bullet.BulletSize;
+                    bullet.transform.localScale = Vector3.one * (float)e_Bullet.BulletSize;
                     if (t >= 2)
                     {
                         if ((t & 1) == 1)
@@ -149,7 +149,7 @@ public class SplitiBulletClass : BulletClass
                 bullet.transform.parent = tran;
                 bullet.transform.localPosition = v3[t];
                 bullet.transform.localEulerAngles = v31[t];
-                bullet.transform.localScale = Vector3.one * e_Bullet.BulletSize;
+                bullet.transform.localScale = Vector3.one * (float)e_Bullet.BulletSize;
                 Vector3 v32 = bullet.transform.eulerAngles;
                 v3[t].x++;
                 bullet.transform.GetComponent<BulletCon>().SetData(e_Bullet);

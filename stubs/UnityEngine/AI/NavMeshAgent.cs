@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine.AI's NavMeshAgent (engine not available here).
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus
+    {
+        PathComplete = 0,
+        PathPartial = 1,
+        PathInvalid = 2
+    }
+
+    // Walks straight toward its destination on the ground plane (its own height), turning toward
+    // where it goes. As in Unity, a new path is ready at the agent's next update, and turning the
+    // agent off drops its path.
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public float angularSpeed = 120;
+
+        [System.NonSerialized]
+        private bool hasPath;
+        [System.NonSerialized]
+        private bool pathPending;
+        [System.NonSerialized]
+        private Vector3 target;
+        [System.NonSerialized]
+        private float remaining;
+
+        // Without a path, where the agent stands.
+        public Vector3 destination
+        {
+            get { return hasPath || pathPending ? target : transform.position; }
+            set { SetDestination(value); }
+        }
+
+        public float remainingDistance
+        {
+            get { return remaining; }
+        }
+
+        public NavMeshPathStatus pathStatus
+        {
+            get { return NavMeshPathStatus.PathComplete; }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            this.target = new Vector3(target.x, transform.position.y, target.z);
+            pathPending = true;
+            return true;
+        }
+
+        protected internal override void EngineEnabled(bool on)
+        {
+            hasPath = false;
+            pathPending = false;
+            remaining = 0;
+        }
+
+        protected internal override void EngineUpdate()
+        {
+            if (pathPending)
+            {
+                pathPending = false;
+                hasPath = true;
+            }
+            if (!hasPath)
+            {
+                return;
+            }
+            Vector3 pos = transform.position;
+            Vector3 to = new Vector3(target.x - pos.x, 0, target.z - pos.z);
+            float dist = to.magnitude;
+            float step = speed * Time.deltaTime;
+            if (dist > 0 && angularSpeed > 0)
+            {
+                Vector3 e = transform.eulerAngles;
+                float want = System.MathF.Atan2(to.x, to.z) * 57.29578f;
+                float turn = ((want - e.y) % 360 + 540) % 360 - 180;
+                float most = angularSpeed * Time.deltaTime;
+                e.y += Mathf.Clamp(turn, -most, most);
+                transform.eulerAngles = e;
+            }
+            if (step >= dist)
+            {
+                transform.position = new Vector3(target.x, pos.y, target.z);
+                remaining = 0;
+            }
+            else
+            {
+                transform.position = pos + to * (step / dist);
+                remaining = dist - step;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine's AndroidJavaObject (engine not available here): a type only.
+namespace UnityEngine
+{
+    public class AndroidJavaObject
+    {
+    }
+}

@@ -1,0 +1,106 @@
+// Stand-in for UnityEngine's Rigidbody (engine not available here).
+namespace UnityEngine
+{
+    public enum ForceMode
+    {
+        Force = 0,
+        Impulse = 1,
+        VelocityChange = 2,
+        Acceleration = 5
+    }
+
+    [System.Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionX = 2,
+        FreezePositionY = 4,
+        FreezePositionZ = 8,
+        FreezeRotation = 112,
+        FreezeAll = 126
+    }
+
+    public enum RigidbodyInterpolation
+    {
+        None,
+        Interpolate,
+        Extrapolate
+    }
+
+    // Moves by its velocity in Physics.Step; no gravity, no collision response. Forces change
+    // the velocity at once.
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public float mass = 1;
+        public bool isKinematic;
+        public bool useGravity = true;
+        public RigidbodyConstraints constraints;
+        public RigidbodyInterpolation interpolation;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic)
+            {
+                return;
+            }
+            switch (mode)
+            {
+                case ForceMode.Force:
+                    velocity += force * (Time.fixedDeltaTime / mass);
+                    break;
+                case ForceMode.Acceleration:
+                    velocity += force * Time.fixedDeltaTime;
+                    break;
+                case ForceMode.Impulse:
+                    velocity += force * (1 / mass);
+                    break;
+                default:
+                    velocity += force;
+                    break;
+            }
+        }
+
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            AddForce(transform.rotation * force, mode);
+        }
+
+        // Pushes away from the position, weaker with distance, nothing beyond the radius.
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
+        {
+            Vector3 d = transform.position - explosionPosition;
+            float dist = d.magnitude;
+            if (dist > explosionRadius || dist == 0)
+            {
+                return;
+            }
+            AddForce(d * (explosionForce * (1 - dist / explosionRadius) / dist));
+        }
+
+        internal void Move(float dt)
+        {
+            if (isKinematic)
+            {
+                return;
+            }
+            Vector3 v = velocity * dt;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
+            {
+                v.x = 0;
+            }
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
+            {
+                v.y = 0;
+            }
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0)
+            {
+                v.z = 0;
+            }
+            if (v != Vector3.zero)
+            {
+                transform.position += v;
+            }
+        }
+    }
+}

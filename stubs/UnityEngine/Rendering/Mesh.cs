@@ -1,0 +1,53 @@
+// Stand-in for UnityEngine's Mesh, MeshFilter and CombineInstance (engine not available here).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct CombineInstance
+    {
+        public Mesh mesh;
+        public Matrix4x4 transform;
+    }
+
+    // No vertices: a mesh is its bounds, or the meshes combined into it (the colliders use them).
+    public class Mesh : Object
+    {
+        public Bounds bounds;
+        private List<Bounds> partBoxes;
+
+        // Keeps the meshes' boxes, moved by their matrices; the bounds take them all in.
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
+        {
+            partBoxes = new List<Bounds>();
+            foreach (CombineInstance c in combine)
+            {
+                if (c.mesh == null)
+                {
+                    continue;
+                }
+                foreach (Bounds b in c.mesh.Boxes())
+                {
+                    partBoxes.Add(Physics.Transformed(c.transform, b.center, b.size));
+                }
+            }
+            bounds = partBoxes.Count == 0 ? new Bounds() : Physics.Union(partBoxes);
+        }
+
+        // Local boxes of the combined meshes, or the bounds when nothing was combined.
+        internal List<Bounds> Boxes()
+        {
+            return partBoxes ?? new List<Bounds> { bounds };
+        }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+
+        public Mesh mesh
+        {
+            get { return sharedMesh; }
+            set { sharedMesh = value; }
+        }
+    }
+}
