@@ -1,11 +1,14 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts on an empty engine with a fresh save folder.
+// Each test starts on an empty engine with a fresh save folder; the helpers do what the host's commands do.
 public abstract class GameTest : IDisposable
 {
     protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
@@ -24,5 +27,49 @@ public abstract class GameTest : IDisposable
         {
             Directory.Delete(saveDir, true);
         }
+    }
+
+    // As the host starts: StartScene and one frame.
+    protected static void StartGame()
+    {
+        SceneManager.LoadScene("StartScene");
+        EngineLoop.Frame();
+    }
+
+    protected static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, "no active object at " + path);
+        return go;
+    }
+
+    protected static void Click(string path)
+    {
+        foreach (IPointerClickHandler h in Find(path).GetComponents<IPointerClickHandler>())
+        {
+            h.OnPointerClick(new PointerEventData(null));
+        }
+        EngineLoop.Frame();
+    }
+
+    protected static void Press(string path, bool down)
+    {
+        foreach (Component c in Find(path).GetComponents<Component>())
+        {
+            if (down && c is IPointerDownHandler d)
+            {
+                d.OnPointerDown(new PointerEventData(null));
+            }
+            else if (!down && c is IPointerUpHandler u)
+            {
+                u.OnPointerUp(new PointerEventData(null));
+            }
+        }
+        EngineLoop.Frame();
+    }
+
+    protected static string TextAt(string path)
+    {
+        return Find(path).GetComponent<Text>().text;
     }
 }
