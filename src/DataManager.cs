@@ -5,6 +5,7 @@
  * weapons and level from GameManager and the Player object into userData, then saves.
  */
 using LitJson;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,7 +47,8 @@ public class DataManager : UnitySingleton<DataManager>
                 userData.hp = GameManager.Instance.PlayerHp;
                 userData.mp = GameManager.Instance.PlayerMp;
                 userData.energy = GameManager.Instance.PlayerEnergy;
-                userData.skillList = player.GetComponent<PlayerSkill>().skillList;
+                // A copy, so that clearing the save data leaves the player's own list alone.
+                userData.skillList = new List<string>(player.GetComponent<PlayerSkill>().skillList);
                 var gift = player.GetComponent<PlayerGift>();
                 userData.giftData.addAttackCount = gift.AddAttackCount;
                 userData.giftData.addEnergyCount = gift.AddEnergyCount;
@@ -57,9 +59,9 @@ public class DataManager : UnitySingleton<DataManager>
                 userData.giftData.addShootDisCount = gift.AddShootDisCount;
                 userData.giftData.addSpeedCount = gift.AddSpeedCount;
                 userData.gold = GameManager.Instance.Gold;
-                // Reading Coin returns the pending coins and also resets GameManager's count to
-                // zero.
+                // Reading Coin resets GameManager's count to zero, so the coins are put back.
                 userData.coin = GameManager.Instance.Coin;
+                GameManager.Instance.Coin = userData.coin;
                 userData.weapon = player.GetComponent<PlayerWeapon>().WeaponId;
                 userData.backWeapon = player.GetComponent<PlayerWeapon>().BackWeaponId;
                 // Level comes from the Close PlayerPrefs key, and is 0 if that key is absent.

@@ -83,6 +83,7 @@ public class DropSkillUi : BaseUi
             }
             else
             {
+                item.gameObject.SetActive(true);
                 item.InitSkill(skilStack.Pop());
             }
         }

@@ -1631,6 +1631,7 @@ public class EnemyClass : PlayerAndEnemyClass
                                 SetStatus(EnemyStatus.BackSwking);
                                 break;
                             case WeaponType.OexplodeSword:
+                            case WeaponType.BigShieldSword:
                                 SetStatus(EnemyStatus.BackSwking);
                                 break;
                             case WeaponType.MeleeSword:

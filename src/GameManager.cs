@@ -259,13 +259,13 @@ public class GameManager : UnitySingleton<GameManager>
     /// </summary>
     public void ReLife()
     {
-        if (GameObject.Find("Player/PlayerModel/GunEneity") != null)
+        if (player.transform.Find("PlayerModel/GunEneity") != null)
         {
-            GameObject.Find("Player/PlayerModel/GunEneity").gameObject.SetActive(true);
+            player.transform.Find("PlayerModel/GunEneity").gameObject.SetActive(true);
         }
-        if (GameObject.Find("Player/PlayerModel/BackGun") != null)
+        if (player.transform.Find("PlayerModel/BackGun") != null)
         {
-            GameObject.Find("Player/PlayerModel/BackGun").gameObject.SetActive(true);
+            player.transform.Find("PlayerModel/BackGun").gameObject.SetActive(true);
         }
         if (controlUi != null)
         {

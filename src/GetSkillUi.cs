@@ -110,11 +110,10 @@ public class GetSkillUi : BaseUi
         Stack<string> skilStack = new Stack<string>();//存放随机技能的个数
         for (int j = 0; j < skillToggles.Length; j++)
         {
-            // Random.Range with ints excludes the max, so with 10 config skills the draw is 1 to
-            // 9. A draw is retried (j-- repeats the slot) if it is already offered, owned
-            // (compared as a string) or excluded (compared as an int); the loop ends only once
-            // every toggle has an eligible id.
-            int random = Random.Range(1, Singleton<CfgController>.Instance.dicPlayerSkill.Count);
+            // Draws 1 to the config skill count inclusive. A draw is retried (j-- repeats the slot)
+            // if it is already offered, owned (compared as a string) or excluded (compared as an
+            // int); the loop ends only once every toggle has an eligible id.
+            int random = Random.Range(1, Singleton<CfgController>.Instance.dicPlayerSkill.Count + 1);
             if (!skilStack.Contains(random.ToString()) && !playerSkill.skillList.Contains(random.ToString())&&!notRandomList.Contains(random))
             {
                 skilStack.Push(random.ToString());

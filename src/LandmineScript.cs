@@ -60,8 +60,8 @@ public class LandmineScript : MonoBehaviour
             {
                 if (!other.GetComponent<PlayerSkill>().ImmuneTrap)
                 {
-                    other.GetComponent<PlayerState>().AddStruck(transform);
                     other.GetComponent<PlayerController>().ToBeAttack(playerAtk);
+                    other.GetComponent<PlayerState>().AddStruck(transform);
                     UnitySingleton<GameManager>.Instance.Enemyhit = "地雷";
                 }
             }

@@ -156,6 +156,7 @@ public class PlayerAndEnemyClass : MonoBehaviour
             Obj.transform.localRotation = Quaternion.identity;
             Obj.transform.localScale = Vector3.one;
             Obj.GetComponent<WeaponCon>().bulletCfg = gf.bulletCfg;
+            Obj.GetComponent<WeaponCon>().ToTheEnemy = this.transform.GetComponent<EnemyCon>();
             Guns.Add(gf.wt, Obj);
         }
         else
@@ -291,6 +292,13 @@ public class PlayerAndEnemyClass : MonoBehaviour
     {
         switch (wd.wt)
         {
+            case WeaponType.PistolGun:
+            case WeaponType.ShotGun:
+            case WeaponType.TenGun:
+            case WeaponType.EightGun:
+            case WeaponType.ShotRandomGun:
+            case WeaponType.JetFlamesGun:
+            case WeaponType.RoJetFlamesGun:
             case WeaponType.BulletGun:
             case WeaponType.TripleBullet:
             case WeaponType.CrowdBullet:

@@ -25,6 +25,11 @@ public class SkillItemSctipt : MonoBehaviour
 
     public void InitSkill(string id)
     {
+        // 界面在自己的OnEnable里填卡片,可能早于卡片的Awake
+        if (icon == null)
+        {
+            Awake();
+        }
         this.id = id;
         string iconName=Singleton<CfgController>.Instance.ReadPlayerSkill(id).IconName;
         string name = Singleton<CfgController>.Instance.ReadPlayerSkill(id).Name;

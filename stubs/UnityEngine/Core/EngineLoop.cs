@@ -135,9 +135,17 @@ namespace UnityEngine
             }
         }
 
-        // Drops every object (no messages), pending work, time, the asset cache and the PlayerPrefs read so far. For tests.
+        // Destroys every object as quitting does (OnDisable, OnDestroy), and drops pending work, time, the asset cache
+        // and the PlayerPrefs read so far. For tests.
         public static void Reset()
         {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (go.transform.parent == null)
+                {
+                    Object.Kill(go);
+                }
+            }
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;

@@ -3,8 +3,8 @@
 // File format (prefabs under Resources/ as NAME.prefab, scenes under Scenes/ as NAME.scene):
 // - One GameObject per line; two spaces of indent per child level. Blank lines and lines starting with "//" are skipped.
 // - A line is   Name [#Tag] [@Layer] [-] [: Component Component(field=value, ...) ...]
-//   The name may hold spaces ("Main Camera"), not ':'. "#Player" sets the tag, "@14" the layer (a number), "-" makes
-//   the object inactive.
+//   The name may hold spaces ("Main Camera"); a name with ':' is written in quotes ("mixamorig:RightHand").
+//   "#Player" sets the tag, "@14" the layer (a number), "-" makes the object inactive.
 // - Components by class name (the full name, e.g. UnityEngine.UI.Image, when two classes share a name). "Transform(...)"
 //   sets the object's own Transform; "RectTransform" makes it a RectTransform.
 // - Fields or settable properties of any access level, separated by commas, take these values:
@@ -56,8 +56,13 @@ namespace UnityEngine
                         continue;
                     }
                     int depth = raw.IndexOf(line[0]) / 2;
-                    int colon = line.IndexOf(':');
-                    List<string> words = new List<string>((colon < 0 ? line : line.Substring(0, colon)).Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                    int start = line[0] == '"' ? line.IndexOf('"', 1) + 1 : 0;
+                    int colon = line.IndexOf(':', start);
+                    List<string> words = new List<string>((colon < 0 ? line.Substring(start) : line.Substring(start, colon - start)).Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                    if (start > 0)
+                    {
+                        words.Insert(0, line.Substring(1, start - 2));
+                    }
                     GameObject go = new GameObject();
                     for (string w = words[words.Count - 1]; words.Count > 1 && (w[0] == '#' || w[0] == '@' || w == "-"); w = words[words.Count - 1])
                     {

@@ -28,11 +28,12 @@ namespace UnityEngine
     }
 
     // Moves by its velocity in Physics.Step; no gravity, no collision response. Forces change
-    // the velocity at once.
+    // the velocity at once; drag slows it after each step (a stand-in for floor friction).
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float mass = 1;
+        public float drag;
         public bool isKinematic;
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
@@ -101,6 +102,7 @@ namespace UnityEngine
             {
                 transform.position += v;
             }
+            velocity *= Mathf.Clamp01(1 - drag * dt);
         }
     }
 }

@@ -9,10 +9,11 @@ namespace UnityEngine
         public Matrix4x4 transform;
     }
 
-    // No vertices: a mesh is its bounds, or the meshes combined into it (the colliders use them).
+    // No vertices: a mesh is its bounds, or the meshes combined into it (the colliders use them). A mesh with no
+    // data, such as a blank mesh file, is the unit cube, the shape of the map's blocks.
     public class Mesh : Object
     {
-        public Bounds bounds;
+        public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
         private List<Bounds> partBoxes;
 
         // Keeps the meshes' boxes, moved by their matrices; the bounds take them all in.

@@ -15,17 +15,23 @@ namespace UnityEngine.UI
         [SerializeField]
         private bool m_IsOn;
 
-        // Setting a new value fires onValueChanged.
+        public ToggleGroup group;
+
+        // Setting a new value fires onValueChanged; in a group, turning one on turns the others off and the last one on stays on.
         public bool isOn
         {
             get { return m_IsOn; }
             set
             {
-                if (m_IsOn == value)
+                if (m_IsOn == value || (!value && group != null && !group.AnyOtherOn(this)))
                 {
                     return;
                 }
                 m_IsOn = value;
+                if (value && group != null)
+                {
+                    group.TurnOthersOff(this);
+                }
                 onValueChanged.Invoke(value);
             }
         }
