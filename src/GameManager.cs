@@ -220,6 +220,10 @@ public class GameManager : UnitySingleton<GameManager>
      IEnumerator Dead()
     {
         UiManager.Instance.HideSingleUI(E_UIID.PlayerUi);
+        if (player == null)
+        {
+            player = GameObject.Find("Player");
+        }
         controlUi = GameObject.Find("EasyTouchControlsCanvas");
         //隐藏枪械按钮
         if (player.transform.Find("PlayerModel/GunEneity") != null)
@@ -272,13 +276,13 @@ public class GameManager : UnitySingleton<GameManager>
             //开启虚拟摇杆
             controlUi.SetActive(true);
         }
+        //重新接入,先显示血条界面,它才能收到下面的恢复消息
+        UiManager.Instance.ShowUI(E_UIID.PlayerUi, false);
         //恢复
         PlayerHp = MaxHp;
         // Mana and energy go through their setters, so listeners are notified of the refill.
         PlayerMp = MaxMp;
         PlayerEnergy = MaxEnergy;
-        //重新接入
-        UiManager.Instance.ShowUI(E_UIID.PlayerUi, false);
         isResurrection = true;
     }
 

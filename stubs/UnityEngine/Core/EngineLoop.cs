@@ -136,7 +136,7 @@ namespace UnityEngine
         }
 
         // Destroys every object as quitting does (OnDisable, OnDestroy), and drops pending work, time, the asset cache
-        // and the PlayerPrefs read so far. For tests.
+        // and the PlayerPrefs read so far; random numbers start again from a fixed seed. For tests.
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray())
@@ -166,6 +166,7 @@ namespace UnityEngine
             Resources.Forget();
             PlayerPrefs.Forget();
             Time.Forget();
+            Random.Seed(0);
         }
 
         static void Starts()

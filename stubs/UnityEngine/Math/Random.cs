@@ -3,7 +3,13 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random rng = new System.Random();
+        static System.Random rng = new System.Random();
+
+        // EngineLoop.Reset starts the numbers again from a fixed seed, so a test sees the same level each run.
+        internal static void Seed(int seed)
+        {
+            rng = new System.Random(seed);
+        }
 
         // max is exclusive; with min > max the result lies in (max, min]
         public static int Range(int min, int max)
