@@ -62,9 +62,31 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
+        // A turned box is cut into slices of about 2 units along each turned axis, so that the boxes around them
+        // keep close to its shape (a room turned 45 degrees must not reach into the rooms beside it).
         internal override void WorldBoxes(List<Bounds> boxes)
         {
-            boxes.Add(Physics.Transformed(transform.localToWorldMatrix, center, size));
+            Matrix4x4 m = transform.localToWorldMatrix;
+            int[] n = new int[3];
+            for (int i = 0; i < 3; i++)
+            {
+                Vector3 axis = new Vector3(m[0, i], m[1, i], m[2, i]);
+                float along = Mathf.Abs(size[i]) * axis.magnitude;
+                bool turned = Mathf.Max(Mathf.Abs(axis.x), Mathf.Max(Mathf.Abs(axis.y), Mathf.Abs(axis.z))) < axis.magnitude * 0.999f;
+                n[i] = turned ? Mathf.Min(4, Mathf.Max(1, (int)(along / 2 + 0.999f))) : 1;
+            }
+            Vector3 part = new Vector3(size.x / n[0], size.y / n[1], size.z / n[2]);
+            for (int x = 0; x < n[0]; x++)
+            {
+                for (int y = 0; y < n[1]; y++)
+                {
+                    for (int z = 0; z < n[2]; z++)
+                    {
+                        Vector3 c = center - size * 0.5f + Vector3.Scale(part, new Vector3(x + 0.5f, y + 0.5f, z + 0.5f));
+                        boxes.Add(Physics.Transformed(m, c, part));
+                    }
+                }
+            }
         }
     }
 

@@ -37,6 +37,7 @@ namespace UnityEngine
             public Collider col;
             public Rigidbody body;
             public List<Bounds> boxes = new List<Bounds>();
+            public Bounds all;
             public Vector3 center;
             public float radius;
         }
@@ -111,6 +112,7 @@ namespace UnityEngine
             Shape s = new Shape { col = c, body = c.attachedRigidbody };
             s.radius = c.WorldSphere(out s.center);
             c.WorldBoxes(s.boxes);
+            s.all = s.boxes.Count == 0 ? new Bounds(c.transform.position, Vector3.zero) : Union(s.boxes);
             return s;
         }
 
@@ -171,17 +173,19 @@ namespace UnityEngine
         private static bool Overlap(Shape s, Shape t, out Bounds hit)
         {
             hit = new Bounds();
+            if (!Touch(s.all, t.all))
+            {
+                return false;
+            }
             foreach (Bounds a in s.boxes)
             {
                 foreach (Bounds b in t.boxes)
                 {
-                    Vector3 min = Max(a.min, b.min);
-                    Vector3 max = Min(a.max, b.max);
-                    if (min.x > max.x || min.y > max.y || min.z > max.z)
+                    if (!Touch(a, b))
                     {
                         continue;
                     }
-                    hit = MinMax(min, max);
+                    hit = MinMax(Max(a.min, b.min), Min(a.max, b.max));
                     if (s.radius >= 0 && !SphereTouches(s, b))
                     {
                         continue;
@@ -194,6 +198,13 @@ namespace UnityEngine
                 }
             }
             return false;
+        }
+
+        private static bool Touch(Bounds a, Bounds b)
+        {
+            Vector3 min = Max(a.min, b.min);
+            Vector3 max = Min(a.max, b.max);
+            return min.x <= max.x && min.y <= max.y && min.z <= max.z;
         }
 
         // Sphere against a box (a sphere's own box when the other is a sphere too).
