@@ -68,6 +68,21 @@ public abstract class GameTest : IDisposable
         EngineLoop.Frame();
     }
 
+    // A MapClass set up as CloseScene's MapCon is, for level 1, before it builds any room.
+    protected static MapClass LevelOneMap()
+    {
+        CfgController cfg = Singleton<CfgController>.Instance;
+        cfg.LoadAllCfg();
+        PlayerPrefs.SetInt("Close", 1);
+        MapClass map = new GameObject("Map").AddComponent<MapClass>();
+        map.SetMapData(out map.MapData);
+        map.Close = cfg.ReadClose("1");
+        map.CloseObj = Resources.Load<GameObject>("GamePrefabs/ObjectMap/CloseObj");
+        map.OriCube_obj = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/DefaultCube"));
+        map.Grounds = new[] { Resources.Load<GameObject>("GamePrefabs/ObjectMap/Ground") };
+        return map;
+    }
+
     protected static string TextAt(string path)
     {
         return Find(path).GetComponent<Text>().text;

@@ -104,17 +104,9 @@ public class LevelTests : GameTest
     [Fact]
     public void DataRowsBecomeCellsAndStacks()
     {
-        CfgController cfg = Singleton<CfgController>.Instance;
-        cfg.LoadAllCfg();
-        PlayerPrefs.SetInt("Close", 1);
-        MapClass map = new GameObject("Map").AddComponent<MapClass>();
-        map.SetMapData(out map.MapData);
+        MapClass map = LevelOneMap();
         map.MapData = new Dictionary<string, Map> { { "1", new Map { Levels = 1, CloseType = "REWARDS", Enemy = "", Data = new List<string> { "1+1,1+S3", "*1*,1" } } } };
-        map.Close = cfg.ReadClose("1");
-        map.CloseObj = Resources.Load<GameObject>("GamePrefabs/ObjectMap/CloseObj");
-        map.OriCube_obj = Object.Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/DefaultCube"));
         map.CubeBlue1 = new Material();
-        map.Grounds = new[] { Resources.Load<GameObject>("GamePrefabs/ObjectMap/Ground") };
         map.GetMapData(new[] { 1 });
 
         SmallClose room = map.smallcloseDic[1];

@@ -84,15 +84,7 @@ public class RoomTests : GameTest
     [Fact]
     public void LevelOneRewardsRoomHoldsTheRoomPieces()
     {
-        CfgController cfg = Singleton<CfgController>.Instance;
-        cfg.LoadAllCfg();
-        PlayerPrefs.SetInt("Close", 1);
-        MapClass map = new GameObject("Map").AddComponent<MapClass>();
-        map.SetMapData(out map.MapData);
-        map.Close = cfg.ReadClose("1");
-        map.CloseObj = Resources.Load<GameObject>("GamePrefabs/ObjectMap/CloseObj");
-        map.OriCube_obj = Object.Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/DefaultCube"));
-        map.Grounds = new[] { Resources.Load<GameObject>("GamePrefabs/ObjectMap/Ground") };
+        MapClass map = LevelOneMap();
         map.GetMapData(new[] { 3 });
         Transform room = map.smallcloseDic[1].transform;
         Assert.Equal(4, room.GetComponentsInChildren<ElementBottleScript>().Length);
