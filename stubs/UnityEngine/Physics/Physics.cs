@@ -126,8 +126,8 @@ namespace UnityEngine
         {
             c.collider = other.col;
             c.body = other.body;
-            Bounds o = Union(other.boxes);
-            Vector3 d = Union(self.boxes).center - o.center;
+            Bounds o = other.all;
+            Vector3 d = self.all.center - o.center;
             Vector3 n = Vector3.zero;
             Vector3 size = hit.size;
             if (size.x <= size.y && size.x <= size.z)
