@@ -167,14 +167,11 @@ public class EnemyTests : GameTest
         Assert.True(Distance(gun, player) > gunFrom + 1);
     }
 
-    // A charge that hits the player throws the charger back to fall (BouncePower); with no gravity here it does not
-    // land, so only its hit is checked.
     [Theory]
     [InlineData("1", 2)]
     [InlineData("3", 2)]
     [InlineData("5", 2)]
     [InlineData("6", 2)]
-    [InlineData("8", 0)]
     [InlineData("10", 2)]
     [InlineData("11", 2)]
     [InlineData("13", 2)]
@@ -201,6 +198,32 @@ public class EnemyTests : GameTest
         Assert.True(attacks >= times, "attacks " + attacks);
     }
 
+    // A charge that hits the player throws the charger back (BouncePower, outside a roll): it falls to the floor,
+    // walks again and attacks again. The player stands near the room's edge so that the throw stays in the room.
+    [Fact]
+    public void AThrownChargerLandsAndAttacksAgain()
+    {
+        EnterLevel();
+        player.transform.position += away * 3;
+        EnemyCon e = Spawn("8", -4);
+        Rigidbody body = e.GetComponent<Rigidbody>();
+        bool thrown = false;
+        int hpAtLanding = 0;
+        for (int i = 0; i < 600; i++)
+        {
+            EngineLoop.Frame();
+            thrown |= !body.isKinematic;
+            if (thrown && hpAtLanding == 0 && body.isKinematic && e.transform.position.y < 1.5f)
+            {
+                hpAtLanding = GameManager.Instance.PlayerHp;
+            }
+        }
+        Assert.True(hpAtLanding > 0, "never landed");
+        Assert.True(hpAtLanding < 100);
+        Assert.True(GameManager.Instance.PlayerHp < hpAtLanding);
+        Assert.NotEqual(EnemyStatus.DeadBody, e.Estatus);
+    }
+
     [Fact]
     public void ExplodingEnemiesBlowUpBesideThePlayer()
     {
@@ -218,15 +241,17 @@ public class EnemyTests : GameTest
     {
         EnterLevel();
         Invincible();
-        EnemyCon caller = Spawn("19", 6);
+        EnemyCon caller = Spawn("19", 3);
         EnemyBreeding breeding = caller.GetComponent<EnemyBreeding>();
         EngineLoop.Run(6.5f);
         List<EnemyCon> first = breeding.Litbrother.ToList();
         Assert.Equal(2, first.Count);
         Assert.All(first, c => Assert.Equal("11", c.basicData.ID));
+        // A call may walk or fall off the room, but none is added while one of the first lives.
         EngineLoop.Run(13);
-        Assert.Equal(first, breeding.Litbrother);
-        first.ForEach(Kill);
+        Assert.NotEmpty(breeding.Litbrother);
+        Assert.Empty(breeding.Litbrother.Except(first));
+        breeding.Litbrother.ToList().ForEach(Kill);
         EngineLoop.Run(3);
         Assert.Equal(2, breeding.Litbrother.Count);
         Assert.Empty(breeding.Litbrother.Intersect(first));

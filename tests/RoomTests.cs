@@ -409,7 +409,7 @@ public class RoomTests : GameTest
         EngineLoop.Run(6);
         Assert.Equal(80, Hp);
 
-        EnemyCon e = Enemy("1", -8, -8);
+        EnemyCon e = Enemy("1", -4, 0);
         e.AddExStatus(ExceptionStatus.Frozen, 10, 0, 0);
         int hp = e.HP;
         GameObject.Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/SpikeTrap"), e.transform.position, Quaternion.identity);
@@ -454,7 +454,7 @@ public class RoomTests : GameTest
     public void BuffAreasRaiseAttackAndSpeedInside()
     {
         StartLevel();
-        EnemyCon e = Enemy("1", -8, -8);
+        EnemyCon e = Enemy("1", -4, 0);
         float atk = e.ATK;
         float speed = e.Speed;
         AreaCon up = Object.Instantiate(Resources.Load<GameObject>("GamePrefabs/QXPrefab/BuffArea/HPheal_Area"), e.transform.position, Quaternion.identity).GetComponent<AreaCon>();

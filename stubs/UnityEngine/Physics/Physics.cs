@@ -44,13 +44,17 @@ namespace UnityEngine
 
         private static Dictionary<long, Pair> pairs = new Dictionary<long, Pair>();
 
-        // One fixed step: bodies move by their velocity, then overlapping pairs (one side with a
-        // Rigidbody or a trigger) get the trigger or collision messages.
+        // One fixed step: bodies move by their velocity (falling ones land), then overlapping pairs (one
+        // side with a Rigidbody or a trigger) get the trigger or collision messages.
         internal static void Step(float dt)
         {
+            List<Rigidbody> falling = new List<Rigidbody>();
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
-                rb.Move(dt);
+                if (rb.Move(dt))
+                {
+                    falling.Add(rb);
+                }
             }
             // Pairs need a side with a Rigidbody or a trigger ("moving" here); still pairs are skipped.
             List<Shape> moving = new List<Shape>();
@@ -59,6 +63,10 @@ namespace UnityEngine
             {
                 Shape sh = GetShape(c);
                 (sh.body != null || c.isTrigger ? moving : still).Add(sh);
+            }
+            foreach (Rigidbody rb in falling)
+            {
+                Land(rb, moving, still, dt);
             }
             Dictionary<long, Pair> now = new Dictionary<long, Pair>();
             for (int i = 0; i < moving.Count; i++)
@@ -105,6 +113,76 @@ namespace UnityEngine
             {
                 Send(p, "Exit");
             }
+        }
+
+        // The only collision response, for bodies under gravity: where a solid box of the body meets another
+        // solid box, it is pushed out along the thinnest side of their overlap and stops in that direction; met
+        // from above, it stands on the box and the floor's friction slows it.
+        private static void Land(Rigidbody rb, List<Shape> moving, List<Shape> still, float dt)
+        {
+            Vector3 push = Vector3.zero;
+            foreach (Shape s in moving.FindAll(s => s.body == rb && !s.col.isTrigger))
+            {
+                for (int j = 0; j < moving.Count + still.Count; j++)
+                {
+                    Shape t = j < moving.Count ? moving[j] : still[j - moving.Count];
+                    if (t.body == rb || t.col.isTrigger || !Touch(s.all, t.all))
+                    {
+                        continue;
+                    }
+                    foreach (Bounds a in s.boxes)
+                    {
+                        foreach (Bounds b in t.boxes)
+                        {
+                            Vector3 size = Min(a.max, b.max) - Max(a.min, b.min);
+                            if (!Touch(a, b))
+                            {
+                                continue;
+                            }
+                            if (size.y <= size.x && size.y <= size.z)
+                            {
+                                push.y = a.center.y > b.center.y ? Mathf.Max(push.y, size.y) : push.y;
+                            }
+                            else if (size.x <= size.z)
+                            {
+                                push.x = Further(push.x, a.center.x < b.center.x ? -size.x : size.x);
+                            }
+                            else
+                            {
+                                push.z = Further(push.z, a.center.z < b.center.z ? -size.z : size.z);
+                            }
+                        }
+                    }
+                }
+            }
+            Vector3 v = rb.velocity;
+            v.x = push.x == 0 ? v.x : 0;
+            v.z = push.z == 0 ? v.z : 0;
+            if (push.y > 0)
+            {
+                Vector3 flat = new Vector3(v.x, 0, v.z);
+                v = flat.normalized * Mathf.Max(0, flat.magnitude - 0.6f * 9.81f * dt);
+            }
+            rb.velocity = v;
+            if (push == Vector3.zero)
+            {
+                return;
+            }
+            rb.transform.position += push;
+            foreach (Shape s in moving.FindAll(s => s.body == rb))
+            {
+                s.center += push;
+                s.all = new Bounds(s.all.center + push, s.all.size);
+                for (int i = 0; i < s.boxes.Count; i++)
+                {
+                    s.boxes[i] = new Bounds(s.boxes[i].center + push, s.boxes[i].size);
+                }
+            }
+        }
+
+        private static float Further(float a, float b)
+        {
+            return Mathf.Abs(b) > Mathf.Abs(a) ? b : a;
         }
 
         private static Shape GetShape(Collider c)

@@ -27,8 +27,8 @@ namespace UnityEngine
         Extrapolate
     }
 
-    // Moves by its velocity in Physics.Step; no gravity, no collision response. Forces change
-    // the velocity at once; drag slows it after each step (a stand-in for floor friction).
+    // Moves by its velocity in Physics.Step, with gravity when useGravity (unless Y is frozen); only such falling
+    // bodies meet solid boxes (see Physics.Land). Forces change the velocity at once; drag slows it after each step.
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -79,11 +79,17 @@ namespace UnityEngine
             AddForce(d * (explosionForce * (1 - dist / explosionRadius) / dist));
         }
 
-        internal void Move(float dt)
+        // True when it fell this step (gravity on and moving down).
+        internal bool Move(float dt)
         {
             if (isKinematic)
             {
-                return;
+                return false;
+            }
+            bool falls = useGravity && (constraints & RigidbodyConstraints.FreezePositionY) == 0;
+            if (falls)
+            {
+                velocity.y -= 9.81f * dt;
             }
             Vector3 v = velocity * dt;
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
@@ -103,6 +109,7 @@ namespace UnityEngine
                 transform.position += v;
             }
             velocity *= Mathf.Clamp01(1 - drag * dt);
+            return falls && v.y < 0;
         }
     }
 }
