@@ -449,23 +449,23 @@ public class RoomTests : GameTest
         Assert.True(hurt.HP > 50);
     }
 
-    // The buff-area rules: an enemy's attack or speed is raised inside an area and restored on leaving it.
+    // The buff-area rules: the attack aura of enemy 2 and the speed aura of enemy 12 raise the attack or speed of
+    // another enemy inside them, and leaving restores them.
     [Fact]
     public void BuffAreasRaiseAttackAndSpeedInside()
     {
         StartLevel();
         EnemyCon e = Enemy("1", -4, 0);
+        e.AddExStatus(ExceptionStatus.Frozen, 10, 0, 0);
         float atk = e.ATK;
         float speed = e.Speed;
-        AreaCon up = Object.Instantiate(Resources.Load<GameObject>("GamePrefabs/QXPrefab/BuffArea/HPheal_Area"), e.transform.position, Quaternion.identity).GetComponent<AreaCon>();
-        AreaCon fast = Object.Instantiate(up.gameObject, e.transform.position, Quaternion.identity).GetComponent<AreaCon>();
-        up.transform.localScale = fast.transform.localScale = Vector3.one * 20;
-        up.SetData(new E_AreaCfg { ID = "2", Mode = "AttackUP_Area", Value = 2 });
-        fast.SetData(new E_AreaCfg { ID = "3", Mode = "SpeedUP_Area", Value = 1.5 });
+        EnemyCon up = Enemy("2", -4, 1);
+        EnemyCon fast = Enemy("12", -4, -1);
+        Assert.Equal("攻击光环", up.MyHPslider.ThisText.text);
         EngineLoop.Frame();
-        Assert.Equal((int)(atk * 2), e.ATK);
+        Assert.Equal((int)(atk * 1.5f), e.ATK);
         Assert.Equal(speed * 1.5f, e.Speed, 3);
-        up.transform.position = fast.transform.position += Vector3.up * 100;
+        up.AreaObj.transform.position = fast.AreaObj.transform.position += Vector3.up * 100;
         EngineLoop.Frame();
         Assert.Equal(atk, e.ATK);
         Assert.Equal(speed, e.Speed);
