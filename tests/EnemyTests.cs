@@ -126,7 +126,7 @@ public class EnemyTests : GameTest
         GlobalDatas.Instance.IsReData = false;
         try
         {
-            EnemyCon e = Spawn("4", 4);
+            EnemyCon e = Spawn("4", 2);
             Vector3 from = e.transform.position;
             EngineLoop.Frame();
             Assert.Equal(EnemyStatus.Action, e.Estatus);

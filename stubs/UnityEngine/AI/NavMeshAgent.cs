@@ -9,8 +9,8 @@ namespace UnityEngine.AI
     }
 
     // Walks straight toward its destination on the ground plane (its own height), turning toward
-    // where it goes. As in Unity, a new path is ready at the agent's next update, and turning the
-    // agent off drops its path.
+    // where it goes, and stops where the ground (a Default-layer collider below) ends. As in Unity, a new
+    // path is ready at the agent's next update, and turning the agent off drops its path.
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
@@ -80,16 +80,21 @@ namespace UnityEngine.AI
                 e.y += Mathf.Clamp(turn, -most, most);
                 transform.eulerAngles = e;
             }
-            if (step >= dist)
+            Vector3 next = step >= dist ? new Vector3(target.x, pos.y, target.z) : pos + to * (step / dist);
+            if (!Ground(next) && Ground(pos))
             {
-                transform.position = new Vector3(target.x, pos.y, target.z);
                 remaining = 0;
+                hasPath = false;
+                return;
             }
-            else
-            {
-                transform.position = pos + to * (step / dist);
-                remaining = dist - step;
-            }
+            transform.position = next;
+            remaining = Mathf.Max(0, dist - step);
+        }
+
+        private static bool Ground(Vector3 at)
+        {
+            RaycastHit hit;
+            return Physics.Raycast(new Ray(at + Vector3.up, Vector3.down), out hit, 4, 1);
         }
     }
 }

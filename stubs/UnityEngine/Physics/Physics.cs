@@ -116,8 +116,8 @@ namespace UnityEngine
         }
 
         // The only collision response, for bodies under gravity: where a solid box of the body meets another
-        // solid box, it is pushed out along the thinnest side of their overlap and stops in that direction; met
-        // from above, it stands on the box and the floor's friction slows it.
+        // solid box, it is pushed back out along the thinnest side of their overlap and stops in that direction;
+        // met from above, it stands on the box and the floor's friction slows it.
         private static void Land(Rigidbody rb, List<Shape> moving, List<Shape> still, float dt)
         {
             Vector3 push = Vector3.zero;
@@ -145,11 +145,11 @@ namespace UnityEngine
                             }
                             else if (size.x <= size.z)
                             {
-                                push.x = Further(push.x, a.center.x < b.center.x ? -size.x : size.x);
+                                push.x = Further(push.x, Back(rb.velocity.x, a.center.x - b.center.x) * size.x);
                             }
                             else
                             {
-                                push.z = Further(push.z, a.center.z < b.center.z ? -size.z : size.z);
+                                push.z = Further(push.z, Back(rb.velocity.z, a.center.z - b.center.z) * size.z);
                             }
                         }
                     }
@@ -178,6 +178,12 @@ namespace UnityEngine
                     s.boxes[i] = new Bounds(s.boxes[i].center + push, s.boxes[i].size);
                 }
             }
+        }
+
+        // Back against the way the body moves, else away from the other box's centre.
+        private static float Back(float velocity, float away)
+        {
+            return velocity != 0 ? (velocity > 0 ? -1 : 1) : away < 0 ? -1 : 1;
         }
 
         private static float Further(float a, float b)
