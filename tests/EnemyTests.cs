@@ -138,7 +138,9 @@ public class EnemyTests : GameTest
             EngineLoop.Run(0.1f);
             Assert.NotEmpty(Object.FindObjectsOfType<BulletCon>());
             Assert.Same(e, e.Guns[WeaponType.EightGun].GetComponent<WeaponCon>().ToTheEnemy);
-            EngineLoop.Run(0.5f);
+            // The shot's back-swing lasts its clip's time (frameRate / 50 s), then the enemy moves on.
+            Assert.Equal(EnemyStatus.BackSwking, e.Estatus);
+            EngineLoop.Run(0.65f);
             Assert.Equal(EnemyStatus.Null, e.Estatus);
         }
         finally

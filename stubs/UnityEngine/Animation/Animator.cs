@@ -14,11 +14,26 @@ namespace UnityEngine
         public string name;
     }
 
-    // The controller's parameters and, one for each, its clip.
+    // The controller's parameters and, one for each, its clip. Its .controller file lists them one a line as
+    // "Name frameRate" (Resources reads it); a blank file has none.
     public class RuntimeAnimatorController : Object
     {
         public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
         public AnimationClip[] animationClips = new AnimationClip[0];
+
+        internal void Read(string[] lines)
+        {
+            List<string[]> rows = new List<string[]>();
+            foreach (string line in lines)
+            {
+                if (line.Trim().Length > 0)
+                {
+                    rows.Add(line.Trim().Split(' '));
+                }
+            }
+            parameters = rows.ConvertAll(r => new AnimatorControllerParameter { name = r[0] }).ToArray();
+            animationClips = rows.ConvertAll(r => new AnimationClip { name = r[0], frameRate = float.Parse(r[1], System.Globalization.CultureInfo.InvariantCulture) }).ToArray();
+        }
     }
 
     // Keeps the parameter values set on it; no clips are played.

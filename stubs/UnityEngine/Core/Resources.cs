@@ -17,7 +17,8 @@ namespace UnityEngine
 
     // The path names a file without its extension. The file decides what loads: a .prefab file a GameObject (or one
     // of its root's components), a .json/.txt file a TextAsset, any other file (blank art) a new instance of the
-    // requested type named after the file. Loads return the same asset each time; a missing file gives null.
+    // requested type named after the file (an animator controller reads its file). Loads return the same asset
+    // each time; a missing file gives null.
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -108,6 +109,7 @@ namespace UnityEngine
                 {
                     asset.name = Path.GetFileNameWithoutExtension(file);
                 }
+                (asset as RuntimeAnimatorController)?.Read(File.ReadAllLines(file));
                 cache[key] = asset;
             }
             if (prefab && typeof(Component).IsAssignableFrom(type))
