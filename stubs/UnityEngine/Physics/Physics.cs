@@ -121,7 +121,8 @@ namespace UnityEngine
         private static void Land(Rigidbody rb, List<Shape> moving, List<Shape> still, float dt)
         {
             Vector3 push = Vector3.zero;
-            foreach (Shape s in moving.FindAll(s => s.body == rb && !s.col.isTrigger))
+            List<Shape> own = moving.FindAll(s => s.body == rb);
+            foreach (Shape s in own.FindAll(s => !s.col.isTrigger))
             {
                 for (int j = 0; j < moving.Count + still.Count; j++)
                 {
@@ -169,7 +170,7 @@ namespace UnityEngine
                 return;
             }
             rb.transform.position += push;
-            foreach (Shape s in moving.FindAll(s => s.body == rb))
+            foreach (Shape s in own)
             {
                 s.center += push;
                 s.all = new Bounds(s.all.center + push, s.all.size);
