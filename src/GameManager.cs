@@ -284,6 +284,8 @@ public class GameManager : UnitySingleton<GameManager>
         PlayerMp = MaxMp;
         PlayerEnergy = MaxEnergy;
         isResurrection = true;
+        // The run goes on, so the play timer that GameOver stopped runs again.
+        StartTime();
     }
 
     public void StartTime()

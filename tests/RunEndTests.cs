@@ -49,6 +49,8 @@ public class RunEndTests : GameTest
         Find("Player/PlayerModel/GunEneity");
         Find("EasyTouchControlsCanvas/MainJoystick");
         Assert.Equal("100", TextAt(Hud + "/HpValue/NowText"));
+        EngineLoop.Run(2.1f);
+        Assert.Equal("0分2秒", GameManager.Instance.GetGameTime());
         Die("Sniper");
         Find(Over + "/BackBtn");
         Assert.Null(GameObject.Find(Over + "/WatchAdsBtn"));
