@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using SciFiArsenal;
 using UnityEngine;
@@ -57,6 +58,31 @@ public class RoomTests : GameTest
     {
         object values = typeof(Animator).GetField("values", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bridge.GetComponent<Animator>());
         return ((Dictionary<string, float>)values)["Dis"] == 1;
+    }
+
+    // Inside a room's turned box, as its trigger spans it.
+    static bool Inside(SmallClose room, GameObject who)
+    {
+        Vector3 p = room.transform.InverseTransformPoint(who.transform.position);
+        Vector3 half = room.GetComponent<BoxCollider>().size * 0.5f;
+        return Mathf.Abs(p.x) < half.x && Mathf.Abs(p.z) < half.z;
+    }
+
+    // As the joystick moves the player: toward a point for a while, then let go.
+    void Walk(Vector3 toward, float seconds)
+    {
+        Vector3 d = toward - player.transform.position;
+        d = new Vector3(d.x, 0, d.z).normalized;
+        ETCInput.SetAxis("Horizontal", d.x);
+        ETCInput.SetAxis("Vertical", d.z);
+        EngineLoop.Run(seconds);
+        ETCInput.SetAxis("Horizontal", 0);
+        ETCInput.SetAxis("Vertical", 0);
+    }
+
+    static PartSend BridgeInto(SmallClose room)
+    {
+        return Object.FindObjectOfType<MapCon>()._Parsendes.OrderBy(s => (s.transform.position - room.transform.position).sqrMagnitude).First();
     }
 
     static int Hp
@@ -263,6 +289,8 @@ public class RoomTests : GameTest
         Assert.All(boss.ABGunScript, g => Assert.True(g.Open));
         Assert.All(map._Parsendes, s => Assert.False(s.gameObject.activeSelf));
         Assert.True(boss.MiniMap_obj.activeSelf);
+        Walk(BridgeInto(boss).transform.position, 2);
+        Assert.True(Inside(boss, player));
         for (int d = 0; d < 4; d++)
         {
             for (int n = 0; n < map.Dires.GetLength(1); n++)
@@ -287,8 +315,7 @@ public class RoomTests : GameTest
         Assert.False(Dis(bridge));
     }
 
-    // Job 7: standing on a bridge's teleporter for its countdown sends the player to the start point. (The stand-in's
-    // room triggers reach over the bridges, so a room the bridge leads to may wake first; it is cleared, as a user would.)
+    // Job 7: standing on a bridge's teleporter for its countdown sends the player to the start point.
     [Fact]
     public void TheBridgeTeleporterSendsThePlayerBack()
     {
@@ -297,13 +324,22 @@ public class RoomTests : GameTest
         PartSend send = Object.FindObjectOfType<MapCon>()._Parsendes[0];
         Assert.Equal(start, send.SendPoint);
         player.transform.position = send.transform.position;
-        EngineLoop.Run(1.5f);
-        foreach (EnemyCon e in Object.FindObjectsOfType<EnemyCon>())
-        {
-            e.Hit(99999, player.transform, AttackType.Gun, Color.white, Color.white);
-        }
         EngineLoop.Run(5);
         Assert.Equal(start, player.transform.position);
+    }
+
+    // Walking down the middle of a bridge into a fight room, the player passes its teleporter and stays in the room.
+    [Fact]
+    public void WalkingOverABridgeIntoAFightRoomStaysThere()
+    {
+        StartLevel();
+        SmallClose fight = Room("FIGHT");
+        Vector3 send = BridgeInto(fight).transform.position;
+        Vector3 back = send - fight.transform.position;
+        player.transform.position = send + new Vector3(back.x, 0, back.z).normalized * 2;
+        Walk(fight.transform.position, 1);
+        EngineLoop.Run(4);
+        Assert.True(Inside(fight, player));
     }
 
     // Job 8: a roll or a bullet opens a blind box: a weapon, a supply or coins.

@@ -8,7 +8,66 @@ namespace UnityEngine
         public float bounciness;
     }
 
-    // Shapes are world-space boxes (the box around the transformed local shape) or spheres.
+    // A box that keeps its turn: its centre and its three half sides (a local box's half sides after a matrix).
+    internal struct Box
+    {
+        public Vector3 center;
+        public Vector3 x;
+        public Vector3 y;
+        public Vector3 z;
+
+        public Box(Matrix4x4 m, Vector3 c, Vector3 size)
+        {
+            center = m.MultiplyPoint3x4(c);
+            x = new Vector3(m.m00, m.m10, m.m20) * (size.x * 0.5f);
+            y = new Vector3(m.m01, m.m11, m.m21) * (size.y * 0.5f);
+            z = new Vector3(m.m02, m.m12, m.m22) * (size.z * 0.5f);
+        }
+
+        public Box Moved(Matrix4x4 m)
+        {
+            Matrix4x4 turn = m;
+            turn.m03 = turn.m13 = turn.m23 = 0;
+            return new Box { center = m.MultiplyPoint3x4(center), x = turn.MultiplyPoint3x4(x), y = turn.MultiplyPoint3x4(y), z = turn.MultiplyPoint3x4(z) };
+        }
+
+        public Vector3 Side(int i)
+        {
+            return i == 0 ? x : i == 1 ? y : z;
+        }
+
+        // Half the length of its shadow on a unit axis.
+        public float Reach(Vector3 axis)
+        {
+            return Mathf.Abs(Vector3.Dot(x, axis)) + Mathf.Abs(Vector3.Dot(y, axis)) + Mathf.Abs(Vector3.Dot(z, axis));
+        }
+
+        public Bounds Around()
+        {
+            return new Bounds(center, new Vector3(Reach(Vector3.right), Reach(Vector3.up), Reach(Vector3.forward)) * 2);
+        }
+
+        // Its point nearest to p.
+        public Vector3 Nearest(Vector3 p)
+        {
+            Vector3 q = center;
+            for (int i = 0; i < 3; i++)
+            {
+                Vector3 u = Side(i).normalized;
+                float e = Side(i).magnitude;
+                q += u * Mathf.Clamp(Vector3.Dot(p - center, u), -e, e);
+            }
+            return q;
+        }
+
+        public static Bounds Around(List<Box> boxes)
+        {
+            List<Bounds> around = boxes.ConvertAll(b => b.Around());
+            return Physics.Union(around);
+        }
+    }
+
+    // Shapes are world boxes that keep their turn, or spheres.
     public class Collider : Behaviour
     {
         public bool isTrigger;
@@ -39,13 +98,13 @@ namespace UnityEngine
         {
             get
             {
-                List<Bounds> boxes = new List<Bounds>();
+                List<Box> boxes = new List<Box>();
                 WorldBoxes(boxes);
-                return boxes.Count == 0 ? new Bounds(transform.position, Vector3.zero) : Physics.Union(boxes);
+                return boxes.Count == 0 ? new Bounds(transform.position, Vector3.zero) : Box.Around(boxes);
             }
         }
 
-        internal virtual void WorldBoxes(List<Bounds> boxes)
+        internal virtual void WorldBoxes(List<Box> boxes)
         {
         }
 
@@ -62,31 +121,9 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        // A turned box is cut into slices of about 2 units along each turned axis, so that the boxes around them
-        // keep close to its shape (a room turned 45 degrees must not reach into the rooms beside it).
-        internal override void WorldBoxes(List<Bounds> boxes)
+        internal override void WorldBoxes(List<Box> boxes)
         {
-            Matrix4x4 m = transform.localToWorldMatrix;
-            int[] n = new int[3];
-            for (int i = 0; i < 3; i++)
-            {
-                Vector3 axis = new Vector3(m[0, i], m[1, i], m[2, i]);
-                float along = Mathf.Abs(size[i]) * axis.magnitude;
-                bool turned = Mathf.Max(Mathf.Abs(axis.x), Mathf.Max(Mathf.Abs(axis.y), Mathf.Abs(axis.z))) < axis.magnitude * 0.999f;
-                n[i] = turned ? Mathf.Min(4, Mathf.Max(1, (int)(along / 2 + 0.999f))) : 1;
-            }
-            Vector3 part = new Vector3(size.x / n[0], size.y / n[1], size.z / n[2]);
-            for (int x = 0; x < n[0]; x++)
-            {
-                for (int y = 0; y < n[1]; y++)
-                {
-                    for (int z = 0; z < n[2]; z++)
-                    {
-                        Vector3 c = center - size * 0.5f + Vector3.Scale(part, new Vector3(x + 0.5f, y + 0.5f, z + 0.5f));
-                        boxes.Add(Physics.Transformed(m, c, part));
-                    }
-                }
-            }
+            boxes.Add(new Box(transform.localToWorldMatrix, center, size));
         }
     }
 
@@ -95,11 +132,11 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
 
-        internal override void WorldBoxes(List<Bounds> boxes)
+        internal override void WorldBoxes(List<Box> boxes)
         {
             Vector3 c;
             float r = WorldSphere(out c);
-            boxes.Add(new Bounds(c, new Vector3(r * 2, r * 2, r * 2)));
+            boxes.Add(new Box(Matrix4x4.identity, c, new Vector3(r * 2, r * 2, r * 2)));
         }
 
         internal override float WorldSphere(out Vector3 c)
@@ -118,12 +155,12 @@ namespace UnityEngine
         public float height = 2;
         public int direction = 1;
 
-        internal override void WorldBoxes(List<Bounds> boxes)
+        internal override void WorldBoxes(List<Box> boxes)
         {
             float d = radius * 2;
             float h = Mathf.Max(height, d);
             Vector3 size = new Vector3(direction == 0 ? h : d, direction == 1 ? h : d, direction == 2 ? h : d);
-            boxes.Add(Physics.Transformed(transform.localToWorldMatrix, center, size));
+            boxes.Add(new Box(transform.localToWorldMatrix, center, size));
         }
     }
 
@@ -133,16 +170,16 @@ namespace UnityEngine
         public Mesh sharedMesh;
         public bool convex;
 
-        internal override void WorldBoxes(List<Bounds> boxes)
+        internal override void WorldBoxes(List<Box> boxes)
         {
             if (sharedMesh == null)
             {
                 return;
             }
             Matrix4x4 m = transform.localToWorldMatrix;
-            foreach (Bounds b in sharedMesh.Boxes())
+            foreach (Box b in sharedMesh.Boxes())
             {
-                boxes.Add(Physics.Transformed(m, b.center, b.size));
+                boxes.Add(b.Moved(m));
             }
         }
     }

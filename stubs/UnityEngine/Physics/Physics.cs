@@ -36,24 +36,28 @@ namespace UnityEngine
         {
             public Collider col;
             public Rigidbody body;
-            public List<Bounds> boxes = new List<Bounds>();
+            public List<Box> boxes = new List<Box>();
+            public List<Bounds> around;
             public Bounds all;
             public Vector3 center;
             public float radius;
         }
 
+        // Shapes this near meet, as within the engine's default contact offset.
+        private const float Offset = 0.01f;
+
         private static Dictionary<long, Pair> pairs = new Dictionary<long, Pair>();
 
-        // One fixed step: bodies move by their velocity (falling ones land), then overlapping pairs (one
-        // side with a Rigidbody or a trigger) get the trigger or collision messages.
+        // One fixed step: bodies move by their velocity (and stop at what they sink into), then overlapping pairs
+        // (one side with a Rigidbody or a trigger) get the trigger or collision messages.
         internal static void Step(float dt)
         {
-            List<Rigidbody> falling = new List<Rigidbody>();
+            List<Rigidbody> moved = new List<Rigidbody>();
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (rb.Move(dt))
                 {
-                    falling.Add(rb);
+                    moved.Add(rb);
                 }
             }
             // Pairs need a side with a Rigidbody or a trigger ("moving" here); still pairs are skipped.
@@ -64,19 +68,22 @@ namespace UnityEngine
                 Shape sh = GetShape(c);
                 (sh.body != null || c.isTrigger ? moving : still).Add(sh);
             }
-            foreach (Rigidbody rb in falling)
+            List<Shape> all = new List<Shape>(moving);
+            all.AddRange(still);
+            foreach (Rigidbody rb in moved)
             {
-                Land(rb, moving, still, dt);
+                Push(rb, all, dt);
             }
             Dictionary<long, Pair> now = new Dictionary<long, Pair>();
             for (int i = 0; i < moving.Count; i++)
             {
                 Shape s = moving[i];
-                for (int j = i + 1; j < moving.Count + still.Count; j++)
+                for (int j = i + 1; j < all.Count; j++)
                 {
-                    Shape t = j < moving.Count ? moving[j] : still[j - moving.Count];
-                    Bounds hit;
-                    if (!Overlap(s, t, out hit))
+                    Shape t = all[j];
+                    Vector3 n;
+                    Vector3 point;
+                    if (!Overlap(s, t, out n, out point))
                     {
                         continue;
                     }
@@ -99,8 +106,8 @@ namespace UnityEngine
                         pairs.Remove(key);
                     }
                     now[key] = p;
-                    SetContact(p.ca, b, hit, a);
-                    SetContact(p.cb, a, hit, b);
+                    SetContact(p.ca, b, point, first ? n : -n);
+                    SetContact(p.cb, a, point, first ? -n : n);
                 }
             }
             Dictionary<long, Pair> exited = pairs;
@@ -115,81 +122,61 @@ namespace UnityEngine
             }
         }
 
-        // The only collision response, for bodies under gravity: where a solid box of the body meets another
-        // solid box, it is pushed back out along the thinnest side of their overlap and stops in that direction;
-        // met from above, it stands on the box and the floor's friction slows it.
-        private static void Land(Rigidbody rb, List<Shape> moving, List<Shape> still, float dt)
+        // The collision response: a moving body's solid boxes are pushed out of the solid boxes they sink into,
+        // each along the side where it sinks least, never along a frozen axis nor downward; the body then stops
+        // moving into that side, and standing on a box, the floor's friction slows it.
+        private static void Push(Rigidbody rb, List<Shape> all, float dt)
         {
-            Vector3 push = Vector3.zero;
-            List<Shape> own = moving.FindAll(s => s.body == rb);
+            bool stands = false;
+            List<Shape> own = all.FindAll(s => s.body == rb);
             foreach (Shape s in own.FindAll(s => !s.col.isTrigger))
             {
-                for (int j = 0; j < moving.Count + still.Count; j++)
+                foreach (Shape t in all)
                 {
-                    Shape t = j < moving.Count ? moving[j] : still[j - moving.Count];
                     if (t.body == rb || t.col.isTrigger || !Touch(s.all, t.all))
                     {
                         continue;
                     }
-                    foreach (Bounds a in s.boxes)
+                    for (int i = 0; i < s.boxes.Count; i++)
                     {
-                        foreach (Bounds b in t.boxes)
+                        for (int j = 0; j < t.boxes.Count; j++)
                         {
-                            Vector3 size = Min(a.max, b.max) - Max(a.min, b.min);
-                            if (!Touch(a, b))
+                            Vector3 n;
+                            float depth;
+                            if (!Meet(s, i, t, j, out n, out depth) || depth <= 0 || n.y < -0.5f)
                             {
                                 continue;
                             }
-                            if (size.y <= size.x && size.y <= size.z)
+                            Vector3 push = rb.Free(n * depth);
+                            if (push.sqrMagnitude < 1e-8f)
                             {
-                                push.y = a.center.y > b.center.y ? Mathf.Max(push.y, size.y) : push.y;
+                                continue;
                             }
-                            else if (size.x <= size.z)
+                            stands |= n.y > 0.5f;
+                            float into = Vector3.Dot(rb.velocity, n);
+                            rb.velocity -= into < 0 ? n * into : Vector3.zero;
+                            rb.transform.position += push;
+                            foreach (Shape o in own)
                             {
-                                push.x = Further(push.x, Back(rb.velocity.x, a.center.x - b.center.x) * size.x);
-                            }
-                            else
-                            {
-                                push.z = Further(push.z, Back(rb.velocity.z, a.center.z - b.center.z) * size.z);
+                                o.center += push;
+                                o.all = new Bounds(o.all.center + push, o.all.size);
+                                for (int k = 0; k < o.boxes.Count; k++)
+                                {
+                                    Box moved = o.boxes[k];
+                                    moved.center += push;
+                                    o.boxes[k] = moved;
+                                    o.around[k] = moved.Around();
+                                }
                             }
                         }
                     }
                 }
             }
-            Vector3 v = rb.velocity;
-            v.x = push.x == 0 ? v.x : 0;
-            v.z = push.z == 0 ? v.z : 0;
-            if (push.y > 0)
+            if (stands)
             {
-                Vector3 flat = new Vector3(v.x, 0, v.z);
-                v = flat.normalized * Mathf.Max(0, flat.magnitude - 0.6f * 9.81f * dt);
+                Vector3 flat = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+                rb.velocity = flat.normalized * Mathf.Max(0, flat.magnitude - 0.6f * 9.81f * dt);
             }
-            rb.velocity = v;
-            if (push == Vector3.zero)
-            {
-                return;
-            }
-            rb.transform.position += push;
-            foreach (Shape s in own)
-            {
-                s.center += push;
-                s.all = new Bounds(s.all.center + push, s.all.size);
-                for (int i = 0; i < s.boxes.Count; i++)
-                {
-                    s.boxes[i] = new Bounds(s.boxes[i].center + push, s.boxes[i].size);
-                }
-            }
-        }
-
-        // Back against the way the body moves, else away from the other box's centre.
-        private static float Back(float velocity, float away)
-        {
-            return velocity != 0 ? (velocity > 0 ? -1 : 1) : away < 0 ? -1 : 1;
-        }
-
-        private static float Further(float a, float b)
-        {
-            return Mathf.Abs(b) > Mathf.Abs(a) ? b : a;
         }
 
         private static Shape GetShape(Collider c)
@@ -197,7 +184,8 @@ namespace UnityEngine
             Shape s = new Shape { col = c, body = c.attachedRigidbody };
             s.radius = c.WorldSphere(out s.center);
             c.WorldBoxes(s.boxes);
-            s.all = s.boxes.Count == 0 ? new Bounds(c.transform.position, Vector3.zero) : Union(s.boxes);
+            s.around = s.boxes.ConvertAll(b => b.Around());
+            s.all = s.boxes.Count == 0 ? new Bounds(c.transform.position, Vector3.zero) : Union(s.around);
             return s;
         }
 
@@ -206,29 +194,13 @@ namespace UnityEngine
             return ((long)a.GetInstanceID() << 32) ^ (uint)b.GetInstanceID();
         }
 
-        // Tells the side "self" about the other side.
-        private static void SetContact(Collision c, Shape other, Bounds hit, Shape self)
+        // Tells a side about the other: the normal points from the other toward it.
+        private static void SetContact(Collision c, Shape other, Vector3 point, Vector3 normal)
         {
             c.collider = other.col;
             c.body = other.body;
-            Bounds o = other.all;
-            Vector3 d = self.all.center - o.center;
-            Vector3 n = Vector3.zero;
-            Vector3 size = hit.size;
-            if (size.x <= size.y && size.x <= size.z)
-            {
-                n.x = d.x < 0 ? -1 : 1;
-            }
-            else if (size.y <= size.z)
-            {
-                n.y = d.y < 0 ? -1 : 1;
-            }
-            else
-            {
-                n.z = d.z < 0 ? -1 : 1;
-            }
-            c.contacts[0].point = hit.center;
-            c.contacts[0].normal = n;
+            c.contacts[0].point = point;
+            c.contacts[0].normal = normal;
         }
 
         private static void Send(Pair p, string when)
@@ -254,49 +226,91 @@ namespace UnityEngine
             }
         }
 
-        // Overlap of two shapes, and the box where their boxes meet.
-        private static bool Overlap(Shape s, Shape t, out Bounds hit)
+        // Whether two shapes meet; n points from t toward s, and the point is on t, nearest s.
+        private static bool Overlap(Shape s, Shape t, out Vector3 n, out Vector3 point)
         {
-            hit = new Bounds();
+            n = point = Vector3.zero;
             if (!Touch(s.all, t.all))
             {
                 return false;
             }
-            foreach (Bounds a in s.boxes)
+            for (int i = 0; i < s.boxes.Count; i++)
             {
-                foreach (Bounds b in t.boxes)
+                for (int j = 0; j < t.boxes.Count; j++)
                 {
-                    if (!Touch(a, b))
+                    float depth;
+                    if (Meet(s, i, t, j, out n, out depth))
                     {
-                        continue;
+                        point = t.boxes[j].Nearest(s.boxes[i].center);
+                        return true;
                     }
-                    hit = MinMax(Max(a.min, b.min), Min(a.max, b.max));
-                    if (s.radius >= 0 && !SphereTouches(s, b))
-                    {
-                        continue;
-                    }
-                    if (t.radius >= 0 && !SphereTouches(t, a))
-                    {
-                        continue;
-                    }
-                    return true;
                 }
             }
             return false;
+        }
+
+        // Whether box i of s meets box j of t (a sphere's box stands for its sphere); n points from t toward s,
+        // and s leaves t by moving depth along n.
+        private static bool Meet(Shape s, int i, Shape t, int j, out Vector3 n, out float depth)
+        {
+            n = Vector3.up;
+            depth = 0;
+            if (!Touch(s.around[i], t.around[j]))
+            {
+                return false;
+            }
+            if (s.radius < 0 && t.radius < 0)
+            {
+                return MeetBoxes(s.boxes[i], t.boxes[j], ref n, ref depth);
+            }
+            // From the sphere's centre to the other's nearest point (or centre); flipped when t is the sphere.
+            Shape sphere = s.radius >= 0 ? s : t;
+            Shape other = s.radius >= 0 ? t : s;
+            Box box = s.radius >= 0 ? t.boxes[j] : s.boxes[i];
+            Vector3 near = other.radius >= 0 ? other.center : box.Nearest(sphere.center);
+            Vector3 d = sphere.center - near;
+            float r = sphere.radius + Mathf.Max(0, other.radius);
+            n = d.sqrMagnitude > 0 ? d.normalized : (sphere.center - box.center).normalized;
+            n = sphere == s ? n : -n;
+            depth = r - d.magnitude;
+            return depth >= -Offset;
+        }
+
+        // Separating axes: the boxes meet unless their shadows part on a side of either, or on a cross of two
+        // sides; the axis where they overlap least gives the way out.
+        private static bool MeetBoxes(Box a, Box b, ref Vector3 n, ref float depth)
+        {
+            depth = float.MaxValue;
+            Vector3 d = a.center - b.center;
+            for (int k = 0; k < 15; k++)
+            {
+                Vector3 axis = k < 3 ? a.Side(k).normalized : k < 6 ? b.Side(k - 3).normalized
+                    : Vector3.Cross(a.Side((k - 6) / 3).normalized, b.Side((k - 6) % 3).normalized);
+                if (axis.sqrMagnitude < 1e-6f)
+                {
+                    continue;
+                }
+                axis = axis.normalized;
+                float along = Vector3.Dot(d, axis);
+                float overlap = a.Reach(axis) + b.Reach(axis) - Mathf.Abs(along);
+                if (overlap < -Offset)
+                {
+                    return false;
+                }
+                if (overlap < depth)
+                {
+                    depth = overlap;
+                    n = along < 0 ? -axis : axis;
+                }
+            }
+            return true;
         }
 
         private static bool Touch(Bounds a, Bounds b)
         {
             Vector3 min = Max(a.min, b.min);
             Vector3 max = Min(a.max, b.max);
-            return min.x <= max.x && min.y <= max.y && min.z <= max.z;
-        }
-
-        // Sphere against a box (a sphere's own box when the other is a sphere too).
-        private static bool SphereTouches(Shape s, Bounds b)
-        {
-            Vector3 p = Max(b.min, Min(b.max, s.center));
-            return (p - s.center).sqrMagnitude <= s.radius * s.radius;
+            return min.x <= max.x + Offset && min.y <= max.y + Offset && min.z <= max.z + Offset;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -337,7 +351,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    foreach (Bounds b in s.boxes)
+                    foreach (Box b in s.boxes)
                     {
                         RayBox(ray, b, ref best);
                     }
@@ -351,64 +365,41 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        private static void RayBox(Ray ray, Bounds b, ref RaycastHit best)
+        private static void RayBox(Ray ray, Box b, ref RaycastHit best)
         {
-            Vector3 o = ray.origin;
-            Vector3 d = ray.direction;
-            Vector3 min = b.min;
-            Vector3 max = b.max;
+            Vector3 o = ray.origin - b.center;
             float enter = float.MinValue;
             float exit = float.MaxValue;
-            int axis = -1;
+            Vector3 n = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
-                float oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
-                float di = i == 0 ? d.x : i == 1 ? d.y : d.z;
-                float lo = i == 0 ? min.x : i == 1 ? min.y : min.z;
-                float hi = i == 0 ? max.x : i == 1 ? max.y : max.z;
+                Vector3 u = b.Side(i).normalized;
+                float e = b.Side(i).magnitude;
+                float oi = Vector3.Dot(o, u);
+                float di = Vector3.Dot(ray.direction, u);
                 if (di == 0)
                 {
-                    if (oi < lo || oi > hi)
+                    if (oi < -e || oi > e)
                     {
                         return;
                     }
                     continue;
                 }
-                float t1 = (lo - oi) / di;
-                float t2 = (hi - oi) / di;
-                if (t1 > t2)
+                float t1 = (-e - oi) / di;
+                float t2 = (e - oi) / di;
+                if (Mathf.Min(t1, t2) > enter)
                 {
-                    float x = t1;
-                    t1 = t2;
-                    t2 = x;
+                    enter = Mathf.Min(t1, t2);
+                    n = di > 0 ? -u : u;
                 }
-                if (t1 > enter)
-                {
-                    enter = t1;
-                    axis = i;
-                }
-                exit = Mathf.Min(exit, t2);
+                exit = Mathf.Min(exit, Mathf.Max(t1, t2));
             }
-            if (axis < 0 || enter < 0 || enter > exit || enter >= best.distance)
+            if (n == Vector3.zero || enter < 0 || enter > exit || enter >= best.distance)
             {
                 return;
             }
-            Vector3 n = Vector3.zero;
-            float s = (axis == 0 ? d.x : axis == 1 ? d.y : d.z) > 0 ? -1 : 1;
-            if (axis == 0)
-            {
-                n.x = s;
-            }
-            else if (axis == 1)
-            {
-                n.y = s;
-            }
-            else
-            {
-                n.z = s;
-            }
             best.distance = enter;
-            best.point = o + d * enter;
+            best.point = ray.origin + ray.direction * enter;
             best.normal = n;
         }
 
@@ -426,17 +417,6 @@ namespace UnityEngine
             best.distance = t;
             best.point = ray.origin + ray.direction * t;
             best.normal = (best.point - s.center) * (1 / s.radius);
-        }
-
-        // The box around a local box after the matrix.
-        internal static Bounds Transformed(Matrix4x4 m, Vector3 center, Vector3 size)
-        {
-            Vector3 e = size * 0.5f;
-            Vector3 w = new Vector3(
-                Mathf.Abs(m.m00) * e.x + Mathf.Abs(m.m01) * e.y + Mathf.Abs(m.m02) * e.z,
-                Mathf.Abs(m.m10) * e.x + Mathf.Abs(m.m11) * e.y + Mathf.Abs(m.m12) * e.z,
-                Mathf.Abs(m.m20) * e.x + Mathf.Abs(m.m21) * e.y + Mathf.Abs(m.m22) * e.z);
-            return new Bounds(m.MultiplyPoint3x4(center), w * 2);
         }
 
         internal static Vector3 Min(Vector3 a, Vector3 b)

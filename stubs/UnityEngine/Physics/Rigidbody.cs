@@ -27,8 +27,8 @@ namespace UnityEngine
         Extrapolate
     }
 
-    // Moves by its velocity in Physics.Step, with gravity when useGravity (unless Y is frozen); only such falling
-    // bodies meet solid boxes (see Physics.Land). Forces change the velocity at once; drag slows it after each step.
+    // Moves by its velocity in Physics.Step, with gravity when useGravity (unless Y is frozen), and stops at the
+    // solid shapes it moves into (see Physics.Push). Forces change the velocity at once; drag slows it after each step.
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -79,19 +79,29 @@ namespace UnityEngine
             AddForce(d * (explosionForce * (1 - dist / explosionRadius) / dist));
         }
 
-        // True when it fell this step (gravity on and moving down).
+        // True when it moved this step.
         internal bool Move(float dt)
         {
             if (isKinematic)
             {
                 return false;
             }
-            bool falls = useGravity && (constraints & RigidbodyConstraints.FreezePositionY) == 0;
-            if (falls)
+            if (useGravity && (constraints & RigidbodyConstraints.FreezePositionY) == 0)
             {
                 velocity.y -= 9.81f * dt;
             }
-            Vector3 v = velocity * dt;
+            Vector3 v = Free(velocity * dt);
+            if (v != Vector3.zero)
+            {
+                transform.position += v;
+            }
+            velocity *= Mathf.Clamp01(1 - drag * dt);
+            return v != Vector3.zero;
+        }
+
+        // The move without its frozen axes.
+        internal Vector3 Free(Vector3 v)
+        {
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
             {
                 v.x = 0;
@@ -104,12 +114,7 @@ namespace UnityEngine
             {
                 v.z = 0;
             }
-            if (v != Vector3.zero)
-            {
-                transform.position += v;
-            }
-            velocity *= Mathf.Clamp01(1 - drag * dt);
-            return falls && v.y < 0;
+            return v;
         }
     }
 }

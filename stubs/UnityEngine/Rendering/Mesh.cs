@@ -14,30 +14,30 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
-        private List<Bounds> partBoxes;
+        private List<Box> partBoxes;
 
         // Keeps the meshes' boxes, moved by their matrices; the bounds take them all in.
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
         {
-            partBoxes = new List<Bounds>();
+            partBoxes = new List<Box>();
             foreach (CombineInstance c in combine)
             {
                 if (c.mesh == null)
                 {
                     continue;
                 }
-                foreach (Bounds b in c.mesh.Boxes())
+                foreach (Box b in c.mesh.Boxes())
                 {
-                    partBoxes.Add(Physics.Transformed(c.transform, b.center, b.size));
+                    partBoxes.Add(b.Moved(c.transform));
                 }
             }
-            bounds = partBoxes.Count == 0 ? new Bounds() : Physics.Union(partBoxes);
+            bounds = partBoxes.Count == 0 ? new Bounds() : Box.Around(partBoxes);
         }
 
         // Local boxes of the combined meshes, or the bounds when nothing was combined.
-        internal List<Bounds> Boxes()
+        internal List<Box> Boxes()
         {
-            return partBoxes ?? new List<Bounds> { bounds };
+            return partBoxes ?? new List<Box> { new Box(Matrix4x4.identity, bounds.center, bounds.size) };
         }
     }
 
