@@ -58,7 +58,7 @@ public class LandmineScript : MonoBehaviour
             }
             else
             {
-                if (!other.GetComponent<PlayerSkill>().ImmuneTrap)
+                if (!(other.GetComponent<PlayerSkill>().ImmuneTrap || other.GetComponent<PlayerSkill>().ImmuneLandmine))
                 {
                     other.GetComponent<PlayerController>().ToBeAttack(playerAtk);
                     other.GetComponent<PlayerState>().AddStruck(transform);

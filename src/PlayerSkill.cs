@@ -289,10 +289,10 @@ public class PlayerSkill : MonoBehaviour
         {
             if (skill2ShortTime && value != skill2ShortTime)
             {
-                gameObject.GetComponent<PlayerController>().Skill2MaxTime -= 3;
+                gameObject.GetComponent<PlayerController>().Skill2MaxTime += 3;
             }else if(!skill2ShortTime && value != skill2ShortTime)
             {
-                gameObject.GetComponent<PlayerController>().Skill2MaxTime += 3;
+                gameObject.GetComponent<PlayerController>().Skill2MaxTime -= 3;
             }
             skill2ShortTime = value;
             if (value && !skillList.Contains("16"))

@@ -137,7 +137,7 @@ public class RoomTests : GameTest
         skill.SetSkill("16");
         skill.SetSkill("7");
         Assert.Equal(14, pc.speed);
-        Assert.Equal(13, pc.Skill2MaxTime);
+        Assert.Equal(7, pc.Skill2MaxTime);
         Assert.Equal(new Vector3(2, 1, 2), player.transform.Find("SwordAttack").localScale);
 
         // A shotgun volley at low HP: six bullets, all instant-kill, berserk damage, half the spread, no energy spent.
@@ -165,13 +165,14 @@ public class RoomTests : GameTest
         skill.SetSkill("4", false);
 
         int hp = Hp;
-        foreach (string id in new[] { "17", "18", "19" })
+        foreach (string id in new[] { "17", "18", "19", "20" })
         {
             skill.SetSkill(id);
         }
         state.AddFrozen();
         state.AddBurn();
         state.AddPoisoning();
+        Put("ObjectMap/Landmine");
         EngineLoop.Run(1.5f);
         Assert.False(pc.IsFrozen);
         Assert.Equal(hp, Hp);
