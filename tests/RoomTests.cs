@@ -508,19 +508,21 @@ public class RoomTests : GameTest
         Assert.Equal(speed, e.Speed);
     }
 
-    // Job 12: the protected object (in level 1's START room) shows its HP bar, loses HP to enemy hits and ends the run at 0.
+    // Job 12: the protected object (in a fight room of level 1) shows its HP bar, loses HP to the room's enemies and ends
+    // the run at 0.
     [Fact]
     public void TheEscortEndsTheRunAtZero()
     {
         StartLevel();
         PlayerCon escort = Object.FindObjectOfType<PlayerCon>();
-        Assert.Equal("START", escort.GetComponentInParent<SmallClose>().Mdatas.CloseType);
-        player.transform.position = escort.transform.position;
+        SmallClose room = escort.GetComponentInParent<SmallClose>();
+        Assert.Equal("FIGHT", room.Mdatas.CloseType);
         Assert.Contains(Object.FindObjectsOfType<SliderCon>(), s => s.ThisText.text == "『 保护对象 』");
-        Enemy("1", -5, 0);
+        int hp = escort.HP;
+        player.transform.position = room.transform.position + new Vector3(0, 1, 3);
         EngineLoop.Run(8);
-        Assert.True(escort.HP < 300);
-        Assert.Equal(100, Hp);
+        Assert.All(room.enemyClasses, e => Assert.True(e.gameObject.activeInHierarchy));
+        Assert.True(escort.HP < hp);
         escort.Hit(escort.HP, player.transform, AttackType.Gun, Color.white, Color.white);
         EngineLoop.Run(3.5f);
         Assert.NotNull(Object.FindObjectOfType<GameOverUi>());

@@ -49,7 +49,7 @@ namespace UnityEngine
         private static Dictionary<long, Pair> pairs = new Dictionary<long, Pair>();
 
         // One fixed step: bodies move by their velocity (and stop at what they sink into), then overlapping pairs
-        // (one side with a Rigidbody or a trigger) get the trigger or collision messages.
+        // (one side with a Rigidbody) get the trigger or collision messages.
         internal static void Step(float dt)
         {
             List<Rigidbody> moved = new List<Rigidbody>();
@@ -60,13 +60,13 @@ namespace UnityEngine
                     moved.Add(rb);
                 }
             }
-            // Pairs need a side with a Rigidbody or a trigger ("moving" here); still pairs are skipped.
+            // Pairs need a side with a Rigidbody ("moving" here); still pairs are skipped.
             List<Shape> moving = new List<Shape>();
             List<Shape> still = new List<Shape>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 Shape sh = GetShape(c);
-                (sh.body != null || c.isTrigger ? moving : still).Add(sh);
+                (sh.body != null ? moving : still).Add(sh);
             }
             List<Shape> all = new List<Shape>(moving);
             all.AddRange(still);
