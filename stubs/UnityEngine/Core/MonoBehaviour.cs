@@ -95,11 +95,6 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)Send(methodName, value));
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            routine.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in EngineLoop.routines)
@@ -120,27 +115,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineLoop.invokes.Add(new Invocation { owner = this, method = methodName, at = Time.now + time, repeat = repeatRate });
-        }
-
-        public void CancelInvoke()
-        {
-            CancelInvoke(null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            foreach (Invocation v in EngineLoop.invokes)
-            {
-                if (ReferenceEquals(v.owner, this) && (methodName == null || v.method == methodName))
-                {
-                    v.done = true;
-                }
-            }
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.invokes.Exists(v => ReferenceEquals(v.owner, this) && v.method == methodName && !v.done);
         }
     }
 

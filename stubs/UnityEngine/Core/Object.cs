@@ -118,14 +118,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj != null)
-            {
-                Kill(obj);
-            }
-        }
-
         // Only root objects (or components on them) are kept, as in Unity.
         public static void DontDestroyOnLoad(Object target)
         {

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         // Kept in double so that waits of many frames do not drift.
         internal static double now;
-        internal static double unscaledNow;
         internal static double levelStart;
 
         public static float deltaTime { get; internal set; }
@@ -15,8 +14,6 @@ namespace UnityEngine
             get { return 0.02f; }
         }
 
-        public static float unscaledDeltaTime { get; private set; }
-
         public static float timeScale { get; set; } = 1;
 
         public static int frameCount { get; private set; }
@@ -24,16 +21,6 @@ namespace UnityEngine
         public static float time
         {
             get { return (float)now; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)unscaledNow; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledNow; }
         }
 
         public static float timeSinceLevelLoad
@@ -45,15 +32,13 @@ namespace UnityEngine
         {
             frameCount++;
             deltaTime = 0.02f * timeScale;
-            unscaledDeltaTime = 0.02f;
             now += 0.02 * timeScale;
-            unscaledNow += 0.02;
         }
 
         internal static void Forget()
         {
-            now = unscaledNow = levelStart = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            now = levelStart = 0;
+            deltaTime = 0;
             timeScale = 1;
             frameCount = 0;
         }

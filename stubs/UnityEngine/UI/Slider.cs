@@ -12,21 +12,9 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
 
         [SerializeField]
-        private float m_MinValue;
-        [SerializeField]
         private float m_MaxValue = 1;
         [SerializeField]
         private float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
 
         public float maxValue
         {
@@ -38,7 +26,7 @@ namespace UnityEngine.UI
             }
         }
 
-        // Clamped to min..max; a change fires onValueChanged.
+        // Clamped to 0..max; a change fires onValueChanged.
         public float value
         {
             get { return m_Value; }
@@ -47,7 +35,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float v = Mathf.Clamp(input, 0, m_MaxValue);
             if (v == m_Value)
             {
                 return;
