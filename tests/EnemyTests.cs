@@ -187,7 +187,9 @@ public class EnemyTests : GameTest
         EnemyCon e = Spawn(id, 4);
         int attacks = 0;
         EnemyStatus was = EnemyStatus.Null;
-        for (int i = 0; i < 600; i++)
+        // 14 s: the flame thrower's blast lasts 3.6 s, its CD 4 s, and where its path ends at the floor's edge it first
+        // walks a random step.
+        for (int i = 0; i < 700; i++)
         {
             EngineLoop.Frame();
             if (was == EnemyStatus.Null && e.Estatus != EnemyStatus.Null)

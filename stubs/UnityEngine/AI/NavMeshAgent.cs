@@ -9,8 +9,9 @@ namespace UnityEngine.AI
     }
 
     // Walks straight toward its destination on the ground plane (its own height), turning toward
-    // where it goes, and stops where the ground (a Default-layer collider below) ends. As in Unity, a new
-    // path is ready at the agent's next update, and turning the agent off drops its path.
+    // where it goes, and stops where the ground (a Default-layer collider below) ends: its path is then
+    // partial. As in Unity, a new path is ready at the agent's next update, and turning the agent off
+    // drops its path.
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
@@ -24,6 +25,8 @@ namespace UnityEngine.AI
         private Vector3 target;
         [System.NonSerialized]
         private float remaining;
+        [System.NonSerialized]
+        private bool partial;
 
         // Without a path, where the agent stands.
         public Vector3 destination
@@ -39,7 +42,7 @@ namespace UnityEngine.AI
 
         public NavMeshPathStatus pathStatus
         {
-            get { return NavMeshPathStatus.PathComplete; }
+            get { return partial ? NavMeshPathStatus.PathPartial : NavMeshPathStatus.PathComplete; }
         }
 
         public bool SetDestination(Vector3 target)
@@ -53,6 +56,7 @@ namespace UnityEngine.AI
         {
             hasPath = false;
             pathPending = false;
+            partial = false;
             remaining = 0;
         }
 
@@ -62,6 +66,7 @@ namespace UnityEngine.AI
             {
                 pathPending = false;
                 hasPath = true;
+                partial = false;
             }
             if (!hasPath)
             {
@@ -85,6 +90,7 @@ namespace UnityEngine.AI
             {
                 remaining = 0;
                 hasPath = false;
+                partial = true;
                 return;
             }
             transform.position = next;

@@ -24,10 +24,13 @@ namespace UnityEngine
             }
         }
 
-        // Nothing is drawn: the screen point is the world point.
+        // Perspective onto the Screen: x and y in pixels from the bottom left, z the distance in front of the
+        // camera along its forward; fieldOfView is the vertical angle.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            return position;
+            Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float pixels = Screen.height * 0.5f / (p.z * System.MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad));
+            return new Vector3(Screen.width * 0.5f + p.x * pixels, Screen.height * 0.5f + p.y * pixels, p.z);
         }
     }
 }
