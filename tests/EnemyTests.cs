@@ -5,7 +5,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: the enemies of a level built from StartBtn — rooms filled, waking, moving, attacks, summons, ailments,
+// The enemies of a level built from StartBtn — rooms filled, waking, moving, attacks, summons, ailments,
 // taking damage, death and drops, boss stages — and the rules these rest on.
 public class EnemyTests : GameTest
 {

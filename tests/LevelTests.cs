@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 4 (level part): a new run and Continue reach a level that MapCon builds from the tables.
+// A new run and Continue reach a level that MapCon builds from the tables.
 public class LevelTests : GameTest
 {
     const string Start = "MainCanvas(Clone)/Normal/StartUi(Clone)/";

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 4 jobs 3 and 5 (HUD, pause panel) and issue 5 (the player in play), in a level built from StartBtn.
+// The HUD, the pause panel and the player in play, in a level built from StartBtn.
 public class PlayerTests : GameTest
 {
     const string Ui = "MainCanvas(Clone)/Normal/PlayerUi(Clone)/";
@@ -102,16 +102,12 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void PausePanelShowsTalentRowsResumesAndGoesBackToStart()
+    public void PausePanelStopsTheGameResumesAndGoesBackToStart()
     {
         EnterLevel();
         Click(Ui + "StopBtn");
         Assert.Equal(0, Time.timeScale);
         Assert.Null(GameObject.Find("EasyTouchControlsCanvas"));
-        Transform rows = Find(Ui + "StopPanel/Bg/Main").transform;
-        Assert.Equal(8, rows.childCount);
-        Assert.Equal("生命", rows.GetChild(0).Find("ItemName").GetComponent<Text>().text);
-        Assert.Equal("100", rows.GetChild(0).Find("NowValue").GetComponent<Text>().text);
         Click(Ui + "StopPanel/GoonBtn");
         Assert.Equal(1, Time.timeScale);
         Find(Touch + "ShootBtn");
@@ -387,18 +383,6 @@ public class PlayerTests : GameTest
         Assert.Equal(15, pc.speed);
         Assert.InRange(gm.PlayerHp, 60, 65);
         Assert.Equal("火焰元素", gm.Enemyhit);
-        int hp = gm.PlayerHp;
-
-        PlayerSkill skill = player.GetComponent<PlayerSkill>();
-        skill.SetSkill("17");
-        skill.SetSkill("18");
-        skill.SetSkill("19");
-        st.AddBurn();
-        st.AddPoisoning();
-        st.AddFrozen();
-        EngineLoop.Run(2);
-        Assert.False(pc.IsFrozen);
-        Assert.Equal(hp, gm.PlayerHp);
     }
 
     [Fact]

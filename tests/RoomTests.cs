@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7, jobs 3-12: perk effects, talent points, shop and the room's objects, in a running level.
+// Perk effects, talent points, shop and the room's objects, in a running level.
 public class RoomTests : GameTest
 {
     const string Ui = "MainCanvas(Clone)/Normal/PlayerUi(Clone)/";
@@ -121,7 +121,7 @@ public class RoomTests : GameTest
         Assert.Single(room.GetComponentsInChildren<ObstacleScript>());
     }
 
-    // Job 3: perks change what the player's code computes.
+    // Perks change what the player's code computes.
     [Fact]
     public void PerksChangeWhatTheirReadersCompute()
     {
@@ -182,7 +182,7 @@ public class RoomTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<GameOverUi>());
     }
 
-    // Job 4: a talent point picked up is spent in the pause panel; rows and HUD refresh.
+    // A talent point picked up is spent in the pause panel; rows and HUD refresh.
     [Fact]
     public void TalentPointIsSpentInThePausePanel()
     {
@@ -236,7 +236,7 @@ public class RoomTests : GameTest
         Assert.True(rows.GetChild(5).Find("AddBtn").gameObject.activeSelf);
     }
 
-    // Job 5: goods show their name and price; BuyBtn buys with enough gold, and the prop is then picked up.
+    // Goods show their name and price; BuyBtn buys with enough gold, and the prop is then picked up.
     [Fact]
     public void GoodsAreBoughtWithEnoughGold()
     {
@@ -272,7 +272,7 @@ public class RoomTests : GameTest
         Assert.Equal("120金币", TextAt(Ui + "ShopTips/BuyBtn/PriceText"));
     }
 
-    // Job 6: entering a room with enemies locks it; its last death opens it again.
+    // Entering a room with enemies locks it; its last death opens it again.
     [Fact]
     public void ARoomLocksUntilItsLastEnemyDies()
     {
@@ -316,7 +316,7 @@ public class RoomTests : GameTest
         Assert.False(Dis(bridge));
     }
 
-    // Job 7: standing on a bridge's teleporter for its countdown sends the player to the start point.
+    // Standing on a bridge's teleporter for its countdown sends the player to the start point.
     [Fact]
     public void TheBridgeTeleporterSendsThePlayerBack()
     {
@@ -343,7 +343,7 @@ public class RoomTests : GameTest
         Assert.True(Inside(fight, player));
     }
 
-    // Job 8: a roll or a bullet opens a blind box: a weapon, a supply or coins.
+    // A roll or a bullet opens a blind box: a weapon, a supply or coins.
     [Fact]
     public void ABlindBoxOpensOnARollOrAShot()
     {
@@ -383,7 +383,7 @@ public class RoomTests : GameTest
         return new List<ElementScript>(Object.FindObjectsOfType<ElementScript>()).FindAll(a => a.type == type);
     }
 
-    // Job 9: a shot bottle leaves its area and four element bullets; the area burns the player and enemies, then fades.
+    // A shot bottle leaves its area and four element bullets; the area burns the player and enemies, then fades.
     [Fact]
     public void AShotBottleLeavesItsAreaAndBullets()
     {
@@ -429,7 +429,7 @@ public class RoomTests : GameTest
         Assert.Empty(Object.FindObjectsOfType<ElementScript>());
     }
 
-    // Job 10: the landmine and both spike traps hurt the player, not with ImmuneTrap, and hurt enemies.
+    // The landmine and both spike traps hurt the player, not with ImmuneTrap, and hurt enemies.
     [Fact]
     public void TrapsHurtThePlayerAndEnemies()
     {
@@ -454,7 +454,7 @@ public class RoomTests : GameTest
         Assert.Equal(hp - 20, e.HP);
     }
 
-    // Job 11: a turret fires while open and dies at 0 HP; an obstacle breaks; a healing area heals enemies in it.
+    // A turret fires while open and dies at 0 HP; an obstacle breaks; a healing area heals enemies in it.
     [Fact]
     public void TurretsObstaclesAndBuffAreas()
     {
@@ -508,7 +508,7 @@ public class RoomTests : GameTest
         Assert.Equal(speed, e.Speed);
     }
 
-    // Job 12: the protected object (in a fight room of level 1) shows its HP bar, loses HP to the room's enemies and ends
+    // The protected object (in a fight room of level 1) shows its HP bar, loses HP to the room's enemies and ends
     // the run at 0.
     [Fact]
     public void TheEscortEndsTheRunAtZero()

@@ -28,6 +28,7 @@ public class RunEndTests : GameTest
     [Fact]
     public void DeathShowsTheResultAndTheAdRevivesOnce()
     {
+        PlayerPrefs.SetInt("Coin", 4);
         StartRun();
         GameManager.Instance.Coin = 3;
         GameManager.Instance.Gold = 52;
@@ -39,8 +40,11 @@ public class RunEndTests : GameTest
         Assert.Null(GameObject.Find("Player/PlayerModel/GunEneity"));
         EngineLoop.Run(3);
         Assert.Equal("Sniper 击杀了你", TextAt(Over + "/Tips1"));
+        // Diamonds are the run's coins plus a tenth of its gold, added to the stored ones.
         Assert.Equal("获得钻石:8", TextAt(Over + "/Tips2"));
-        Assert.Equal(8, PlayerPrefs.GetInt("Coin"));
+        Assert.Equal(12, PlayerPrefs.GetInt("Coin"));
+        Assert.Equal(0, GameManager.Instance.Gold);
+        Assert.Equal(0, Time.timeScale);
         Click(Over + "/WatchAdsBtn");
         Assert.Null(GameObject.Find(Over));
         Assert.Equal(1, Time.timeScale);
@@ -79,9 +83,11 @@ public class RunEndTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("Close"));
         player = Find("Player");
         PlayerPrefs.SetInt("Close", 12);
+        // Two minutes played before the last portal; its countdown adds 2.7 s, shown in whole seconds.
+        GameManager.Instance.SetTime(120);
         Object.Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/SendPoint"), player.transform.position, Quaternion.identity);
         EngineLoop.Run(4);
-        Assert.StartsWith("通关时间:", TextAt(Over + "/Tips1"));
+        Assert.Equal("通关时间:2分2秒", TextAt(Over + "/Tips1"));
         Assert.Null(GameObject.Find(Over + "/WatchAdsBtn"));
     }
 
@@ -150,40 +156,5 @@ public class RunEndTests : GameTest
         Find("MainCanvas(Clone)/Normal/StartUi(Clone)/StartBtn");
         Assert.Null(GameObject.Find("MainCanvas(Clone)/Normal/LoadingAnimUi(Clone)"));
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
-    }
-
-    // Diamonds are the run's coins plus a tenth of its gold, added to the stored ones.
-    [Fact]
-    public void LossPaysDiamondsAndOffersARevive()
-    {
-        PlayerPrefs.SetInt("Coin", 4);
-        StartGame();
-        GameManager.Instance.Coin = 5;
-        GameManager.Instance.Gold = 137;
-        GameManager.Instance.Enemyhit = "Sniper";
-        UiManager.Instance.ShowUI(E_UIID.GameOverUi);
-        Assert.Equal("Sniper 击杀了你", TextAt(Over + "/Tips1"));
-        Assert.Equal("获得钻石:18", TextAt(Over + "/Tips2"));
-        Assert.Equal(22, PlayerPrefs.GetInt("Coin"));
-        Assert.Equal(0, GameManager.Instance.Gold);
-        Assert.Equal(0, Time.timeScale);
-        Find(Over + "/WatchAdsBtn");
-    }
-
-    [Fact]
-    public void NoSecondReviveAndAWinHasNoAdButton()
-    {
-        StartGame();
-        GameManager.Instance.isResurrection = true;
-        UiManager.Instance.ShowUI(E_UIID.GameOverUi);
-        Assert.Null(GameObject.Find(Over + "/WatchAdsBtn"));
-        UiManager.Instance.HideSingleUI(E_UIID.GameOverUi);
-        EngineLoop.Frame();
-        GameManager.Instance.isResurrection = false;
-        GameManager.Instance.IsWin = true;
-        GameManager.Instance.SetTime(125.7f);
-        UiManager.Instance.ShowUI(E_UIID.GameOverUi);
-        Assert.Equal("通关时间:2分5秒", TextAt(Over + "/Tips1"));
-        Assert.Null(GameObject.Find(Over + "/WatchAdsBtn"));
     }
 }

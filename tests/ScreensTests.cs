@@ -106,6 +106,7 @@ public class ScreensTests : GameTest
         Assert.Empty(offered.Intersect(owned));
         Assert.True(offered.Count >= 22 - owned.Length - 3);
         Assert.All(offered, id => Assert.InRange(int.Parse(id), 1, 22));
+        Assert.Contains("22", offered);
     }
 
     [Fact]

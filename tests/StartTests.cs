@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 3: the start screen, settings and the upgrade screen, as StartScene joins them.
+// The start screen, settings and the upgrade screen, as StartScene joins them.
 public class StartTests : GameTest
 {
     const string Start = "MainCanvas(Clone)/Normal/StartUi(Clone)/";
