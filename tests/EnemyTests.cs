@@ -75,6 +75,23 @@ public class EnemyTests : GameTest
         return new Vector3(d.x, 0, d.z).magnitude;
     }
 
+    // The attacks (steps out of Null) an enemy starts over that many frames.
+    static int Attacks(EnemyCon e, int frames)
+    {
+        int attacks = 0;
+        EnemyStatus was = EnemyStatus.Null;
+        for (int i = 0; i < frames; i++)
+        {
+            EngineLoop.Frame();
+            if (was == EnemyStatus.Null && e.Estatus != EnemyStatus.Null)
+            {
+                attacks++;
+            }
+            was = e.Estatus;
+        }
+        return attacks;
+    }
+
     static string Popups()
     {
         return string.Join("|", Object.FindObjectsOfType<WorldTxTUp>().Select(t => t.GetText.text));
@@ -185,21 +202,21 @@ public class EnemyTests : GameTest
     {
         EnterLevel();
         EnemyCon e = Spawn(id, 4);
-        int attacks = 0;
-        EnemyStatus was = EnemyStatus.Null;
         // 14 s: the flame thrower's blast lasts 3.6 s, its CD 4 s, and where its path ends at the floor's edge it first
         // walks a random step.
-        for (int i = 0; i < 700; i++)
-        {
-            EngineLoop.Frame();
-            if (was == EnemyStatus.Null && e.Estatus != EnemyStatus.Null)
-            {
-                attacks++;
-            }
-            was = e.Estatus;
-        }
+        int attacks = Attacks(e, 700);
         Assert.True(GameManager.Instance.PlayerHp < 100, "player not hurt");
         Assert.True(attacks >= times, "attacks " + attacks);
+    }
+
+    // The shield bearer's attack ends in its back-swing, so it walks on and attacks again.
+    [Fact]
+    public void AShieldBearerAttacksAgainAfterItsCD()
+    {
+        EnterLevel();
+        EnemyCon e = Spawn("17", 4);
+        int attacks = Attacks(e, 500);
+        Assert.True(attacks >= 2, "attacks " + attacks);
     }
 
     // A charge that hits the player throws the charger back (BouncePower, outside a roll): it falls to the floor,
