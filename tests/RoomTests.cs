@@ -329,7 +329,8 @@ public class RoomTests : GameTest
         Assert.Equal(start, player.transform.position);
     }
 
-    // Walking down the middle of a bridge into a fight room, the player passes its teleporter and stays in the room.
+    // Walking down the middle of a bridge into a fight room, the player passes its teleporter and stays in the room,
+    // whose door then holds it.
     [Fact]
     public void WalkingOverABridgeIntoAFightRoomStaysThere()
     {
@@ -340,6 +341,8 @@ public class RoomTests : GameTest
         player.transform.position = send + new Vector3(back.x, 0, back.z).normalized * 2;
         Walk(fight.transform.position, 1);
         EngineLoop.Run(4);
+        Assert.True(Inside(fight, player));
+        Walk(send, 1);
         Assert.True(Inside(fight, player));
     }
 
