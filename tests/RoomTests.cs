@@ -346,6 +346,23 @@ public class RoomTests : GameTest
         Assert.True(Inside(fight, player));
     }
 
+    // A woken fight room's enemies walk on its own floor only: one sent toward a bridge stops at the room's edge.
+    [Fact]
+    public void AFightRoomsEnemiesStayInside()
+    {
+        StartLevel();
+        SmallClose fight = Room("FIGHT");
+        Vector3 send = BridgeInto(fight).transform.position;
+        player.transform.position = fight.transform.position + Vector3.up * 2;
+        EngineLoop.Run(2);
+        EnemyCon enemy = fight.enemyClasses[0];
+        Vector3 at = fight.transform.position + new Vector3(send.x - fight.transform.position.x, 0, send.z - fight.transform.position.z).normalized * 5;
+        enemy.transform.position = new Vector3(at.x, enemy.transform.position.y, at.z);
+        enemy.Nav_SetDestination(send, 5);
+        EngineLoop.Run(3);
+        Assert.All(fight.enemyClasses, e => Assert.True(Inside(fight, e.gameObject)));
+    }
+
     // A roll or a bullet opens a blind box: a weapon, a supply or coins.
     [Fact]
     public void ABlindBoxOpensOnARollOrAShot()

@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.AI's NavMeshAgent (engine not available here).
+using System.Collections.Generic;
+
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus
@@ -10,7 +12,7 @@ namespace UnityEngine.AI
 
     // Walks straight toward its destination on the ground plane (its own height), turning toward
     // where it goes, and stops where the ground (a Default-layer collider below) ends: its path is then
-    // partial. As in Unity, a new path is ready at the agent's next update, and turning the agent off
+    // partial. Standing on a built NavMeshSurface, only what that surface collected is ground. As in Unity, a new path is ready at the agent's next update, and turning the agent off
     // drops its path.
     public class NavMeshAgent : Behaviour
     {
@@ -86,7 +88,16 @@ namespace UnityEngine.AI
                 transform.eulerAngles = e;
             }
             Vector3 next = step >= dist ? new Vector3(target.x, pos.y, target.z) : pos + to * (step / dist);
-            if (!Ground(next) && Ground(pos))
+            List<Collider> here = Ground(pos);
+            NavMeshSurface on = null;
+            foreach (NavMeshSurface s in Object.FindObjectsOfType<NavMeshSurface>())
+            {
+                if (s.sources != null && here.Exists(s.sources.Contains))
+                {
+                    on = s;
+                }
+            }
+            if (here.Count > 0 && !Ground(next).Exists(c => on == null || on.sources.Contains(c)))
             {
                 remaining = 0;
                 hasPath = false;
@@ -97,10 +108,14 @@ namespace UnityEngine.AI
             remaining = Mathf.Max(0, dist - step);
         }
 
-        private static bool Ground(Vector3 at)
+        private static List<Collider> Ground(Vector3 at)
         {
-            RaycastHit hit;
-            return Physics.Raycast(new Ray(at + Vector3.up, Vector3.down), out hit, 4, 1);
+            List<Collider> under = new List<Collider>();
+            foreach (RaycastHit hit in Physics.RaycastAll(new Ray(at + Vector3.up, Vector3.down), 4, 1))
+            {
+                under.Add(hit.collider);
+            }
+            return under;
         }
     }
 }

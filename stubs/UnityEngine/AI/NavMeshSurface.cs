@@ -1,4 +1,6 @@
 // Stand-in for the NavMeshSurface component of Unity's NavMesh components (not available here).
+using System.Collections.Generic;
+
 namespace UnityEngine.AI
 {
     public enum CollectObjects
@@ -12,9 +14,21 @@ namespace UnityEngine.AI
     {
         public CollectObjects collectObjects;
 
-        // Agents walk straight, so there is nothing to bake.
+        // What the last build collected: the solid colliders under this object (Children) or in the scene.
+        // Agents walk straight, so there is nothing else to bake.
+        [System.NonSerialized]
+        internal List<Collider> sources;
+
         public void BuildNavMesh()
         {
+            sources = new List<Collider>();
+            foreach (Collider c in collectObjects == CollectObjects.Children ? GetComponentsInChildren<Collider>() : FindObjectsOfType<Collider>())
+            {
+                if (!c.isTrigger)
+                {
+                    sources.Add(c);
+                }
+            }
         }
     }
 }
