@@ -12,8 +12,8 @@ namespace UnityEngine.AI
 
     // Walks straight toward its destination on the ground plane (its own height), turning toward
     // where it goes, and stops where the ground (a Default-layer collider below) ends: its path is then
-    // partial. Standing on a built NavMeshSurface, only what that surface collected is ground. As in Unity, a new path is ready at the agent's next update, and turning the agent off
-    // drops its path.
+    // partial. Standing on a built NavMeshSurface, only what that surface collected is ground. As in Unity,
+    // a new path is ready at the agent's next update, and turning the agent off drops its path.
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
