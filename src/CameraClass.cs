@@ -85,11 +85,11 @@ public class CameraClass : MonoBehaviour
             //镜头跟随
             Vector3 s = Camera.main.WorldToScreenPoint(Target.position);
             Vector3 s2 = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-            if ((s - s2).sqrMagnitude > Screen.height / 10)
+            if ((s - s2).magnitude > Screen.height / 10)
             {
                 SetStatus(CameraStatus.Folling);
                 Vector3 dir = Target.position + new Vector3(-CameraDistence * Mathf.Sin(delt) * Mathf.Cos(deltz), CameraDistence * Mathf.Sin(deltz), -CameraDistence * Mathf.Cos(delt) * Mathf.Cos(deltz)) - transform.position;
-                transform.Translate(dir * 2 * Time.fixedDeltaTime);
+                transform.Translate(dir * 2 * Time.fixedDeltaTime, Space.World);
             }
         }
         else
@@ -345,7 +345,8 @@ public class CameraClass : MonoBehaviour
             Vector3 targetvec = target.GetComponent<Collider>().bounds.center;
             Vector3 vec = targetvec - transform.position;
             Ray ray = new Ray(transform.position, vec);
-            RaycastHit[] res = Physics.RaycastAll(ray, (targetvec - transform.position).sqrMagnitude, ~(1 << 8 | 1 << 5));
+            RaycastHit[] res = Physics.RaycastAll(ray, (targetvec - transform.position).magnitude, ~(1 << 8 | 1 << 5));
+            System.Array.Sort(res, (a, b) => a.distance.CompareTo(b.distance));
             if (res.Length != 0)
             {
                 Debug.DrawLine(ray.origin, res[0].point, Color.yellow);
@@ -355,7 +356,7 @@ public class CameraClass : MonoBehaviour
                     {
                         if (res[i].transform.GetComponent<MeshRenderer>() != null)
                         {
-                            if (!Alphaobjs.ContainsKey(res[i].collider.gameObject))
+                            if (!Alphaobjs.ContainsKey(res[i].transform.gameObject))
                             {
                                 Alphaobjs.Add(res[i].transform.gameObject, res[i].transform.GetComponent<MeshRenderer>().materials);
                                 Material[] m = new Material[res[i].transform.GetComponent<MeshRenderer>().materials.Length];

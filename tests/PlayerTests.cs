@@ -138,11 +138,49 @@ public class PlayerTests : GameTest
         float x = player.transform.position.x;
         EngineLoop.Run(1);
         Assert.Equal(x, player.transform.position.x, 2);
+        // the camera follows a walk forward at its own height
+        Transform cam = Find("Main Camera").transform;
+        Vector3 was = cam.position;
+        ETCInput.SetAxis("Vertical", 1);
+        EngineLoop.Run(0.2f);
+        ETCInput.SetAxis("Vertical", 0);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(was.y, cam.position.y, 2);
+        Assert.True(cam.position.z - was.z > 1);
 
         player.GetComponent<PlayerController>().IsInvincible = false;
         player.transform.position = new Vector3(0, -31, 0);
         EngineLoop.Run(0.1f);
         Assert.Equal(0, gm.PlayerHp);
+    }
+
+    // The camera turns what stands between it and the player transparent, not what stands behind the player.
+    [Fact]
+    public void TheCameraSeesThroughWhatStandsBeforeThePlayer()
+    {
+        CameraClass cam = new GameObject("Cam").AddComponent<CameraClass>();
+        cam.alphaMat = new Material();
+        GameObject target = new GameObject("Target");
+        target.AddComponent<BoxCollider>();
+        target.transform.position = new Vector3(0, 0, 5);
+        MeshRenderer before = Block(2);
+        MeshRenderer behind = Block(8);
+        cam.ViewTarget(target.transform);
+        Assert.Same(cam.alphaMat, before.sharedMaterial);
+        Assert.NotSame(cam.alphaMat, behind.sharedMaterial);
+        before.transform.position = new Vector3(5, 0, 2);
+        cam.ViewTarget(target.transform);
+        Assert.NotSame(cam.alphaMat, before.sharedMaterial);
+    }
+
+    static MeshRenderer Block(float z)
+    {
+        GameObject block = new GameObject("Block");
+        block.AddComponent<BoxCollider>();
+        block.transform.position = new Vector3(0, 0, z);
+        MeshRenderer r = block.AddComponent<MeshRenderer>();
+        r.sharedMaterial = new Material();
+        return r;
     }
 
     [Fact]

@@ -180,6 +180,11 @@ namespace UnityEngine
             position += rotation * translation;
         }
 
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : rotation * translation;
+        }
+
         public void Rotate(Vector3 eulers)
         {
             Rotate(eulers, Space.Self);
