@@ -35,7 +35,7 @@ public class ModelDatas : MonoBehaviour {
             for (int i = 0; i < meshRenderers.Length; i++) {
                 if (White == null) {
                     Debug.Log(gameObject.name + "白色材质为空");
-                    break;
+                    yield break;
                 }
                 if (!Change_Mat.ContainsKey(i)) {
                     Change_Mat.Add(i, meshRenderers[i].sharedMaterials);
@@ -80,6 +80,7 @@ public class ModelDatas : MonoBehaviour {
                         ff[h] = Stroke;
                     } else {
                         if (meshRenderers[i].sharedMaterials[h] == Stroke) {
+                            ff = meshRenderers[i].sharedMaterials;
                             break;
                         }
                         ff[h] = meshRenderers[i].sharedMaterials[h];
@@ -89,7 +90,7 @@ public class ModelDatas : MonoBehaviour {
             }
         } else {
             for (int i = 0; i < meshRenderers.Length; i++) {
-                meshRenderers[i].sharedMaterials = Change_Mat[i];
+                meshRenderers[i].sharedMaterials = System.Array.FindAll(meshRenderers[i].sharedMaterials, m => m != Stroke);
             }
         }
     }

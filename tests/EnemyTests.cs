@@ -118,6 +118,13 @@ public class EnemyTests : GameTest
         EnemyCon boss = Room("BOSS").enemyClasses.Single(e => e.IsBoss);
         Assert.Equal(1500, boss.MyHPslider.ThisSlider.maxValue);
         Assert.Equal(3, boss.transform.localScale.x);
+        // the boss is outlined: outlining again keeps the one outline, switching it off leaves the skin
+        ModelDatas model = boss.GetComponentInChildren<ModelDatas>(true);
+        Material skin = model.meshRenderers[0].sharedMaterial;
+        model.ModleStroke(true);
+        Assert.Equal(new[] { skin, model.Stroke }, model.meshRenderers[0].sharedMaterials);
+        model.ModleStroke(false);
+        Assert.Equal(new[] { skin }, model.meshRenderers[0].sharedMaterials);
     }
 
     [Fact]
