@@ -120,7 +120,7 @@ public class GlobalDatas : Singleton<GlobalDatas>
 
     public virtual Mesh MeshComb_Fun(Transform tran)
     {
-        MeshFilter[] meshFilters = tran.GetComponentsInChildren<MeshFilter>();
+        MeshFilter[] meshFilters = System.Array.FindAll(tran.GetComponentsInChildren<MeshFilter>(), f => f.GetComponent<MeshRenderer>() != null);
         CombineInstance[] combine = new CombineInstance[meshFilters.Length];
         Material[] t_mater = new Material[meshFilters.Length];
         Matrix4x4 MyMatrix = tran.worldToLocalMatrix;

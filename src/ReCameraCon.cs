@@ -29,6 +29,7 @@ public class ReCameraCon : MonoBehaviour
         dd();
         dd1();
         dd2();
+        dd3();
         Destroy(gameObject);
     }
     public virtual void ReBullet()
