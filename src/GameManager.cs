@@ -69,12 +69,12 @@ public class GameManager : UnitySingleton<GameManager>
                     Camera.main.transform.DOShakePosition(0.1f, 0.2f, 10, 90,false,true);
                     //角色受伤无爆炸时生成扣伤害飘带文本
                     Singleton<GlobalDatas>.Instance.InsValue((playerHp - value).ToString(), Color.white, 42, player.transform.position, new Color(0f, 0.3f, 1f, 0.5f));
-                    playerHp = value;
                 }
+                playerHp = value;
             }
-            else if(value > 100)
+            else if(value > MaxHp)
             {
-                value = 100;
+                value = MaxHp;
                 playerHp = value;
             }
             else

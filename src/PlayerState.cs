@@ -85,6 +85,7 @@ public class PlayerState : MonoBehaviour
         if (slowTime == 0)
         {
             player.speed *= 0.5f;
+            speed *= 0.5f;
         }
         slowTime = slowMaxTime;
     }
@@ -103,7 +104,10 @@ public class PlayerState : MonoBehaviour
 
     public void AddStop(float time)
     {
-        speed = player.speed;
+        if (stopTime <= 0)
+        {
+            speed = player.speed;
+        }
         player.speed = 0;
         stopTime = time;
     }
@@ -162,9 +166,10 @@ public class PlayerState : MonoBehaviour
         if (slowTime > 0)
         {
             slowTime -= Time.deltaTime;
-            if (slowTime < 0)
+            if (slowTime <= 0)
             {
                 player.speed /= 0.5f;
+                speed /= 0.5f;
                 slowTime = 0;
             }
         }

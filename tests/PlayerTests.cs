@@ -383,6 +383,19 @@ public class PlayerTests : GameTest
         Assert.Equal(15, pc.speed);
         Assert.InRange(gm.PlayerHp, 60, 65);
         Assert.Equal("火焰元素", gm.Enemyhit);
+
+        // a stop with a slow and a second stop inside it gives the speed back as it was
+        st.AddStop(1);
+        st.AddSlow();
+        st.AddStop(1);
+        Assert.Equal(0, pc.speed);
+        EngineLoop.Run(3);
+        Assert.Equal(15, pc.speed);
+        // damage that reaches GameManager during a roll (a burn tick, a turret's bullet) counts
+        int hp = gm.PlayerHp;
+        Click(Touch + "SkillBtn");
+        gm.PlayerHp -= 10;
+        Assert.Equal(hp - 10, gm.PlayerHp);
     }
 
     [Fact]
