@@ -23,7 +23,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("1");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("1");
             }
@@ -41,7 +41,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("2");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("2");
             }
@@ -65,9 +65,9 @@ public class PlayerSkill : MonoBehaviour
                     UnitySingleton<GameManager>.Instance.PlayerHp = UnitySingleton<GameManager>.Instance.MaxHp;
                 }
             }
-            else
+            else if (!value && skillList.Contains("3"))
             {
-                GameObject.Find("EasyTouchControlsCanvas/SkillBtn").SetActive(true);
+                GameObject.Find("EasyTouchControlsCanvas").transform.Find("SkillBtn").gameObject.SetActive(true);
                 skillList.Remove("3");
                 UnitySingleton<GameManager>.Instance.MaxHp += 60;
             }
@@ -85,7 +85,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 SendMessageCenter.AddMessageListener(E_MessageType.BloodSuckingListener, RandomBloodSuck);
             }
-            else
+            else if (!value)
             {
                 SendMessageCenter.RemoveAllListenerByMessage(E_MessageType.BloodSuckingListener);
             }
@@ -94,7 +94,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("4");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("4");
             }
@@ -120,7 +120,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("5");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("5");
             }
@@ -138,7 +138,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("22");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("22");
             }
@@ -156,7 +156,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("6");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("6");
             }
@@ -176,7 +176,7 @@ public class PlayerSkill : MonoBehaviour
                 melee.localScale = new Vector3(2, 1, 2);
                 skillList.Add("7");
             }
-            else
+            else if (!meleeRange)
             {
                 melee.localScale = new Vector3(1, 1, 1);
                 skillList.Remove("7");
@@ -195,7 +195,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("8");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("8");
             }
@@ -220,7 +220,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("12");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("12");
             }
@@ -238,7 +238,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("13");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("13");
             }
@@ -256,7 +256,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("14");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("14");
             }
@@ -274,7 +274,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("15");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("15");
             }
@@ -299,7 +299,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("16");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("16");
             }
@@ -317,7 +317,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("17");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("17");
             }
@@ -335,7 +335,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("18");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("18");
             }
@@ -353,7 +353,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("19");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("19");
             }
@@ -371,7 +371,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("20");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("20");
             }
@@ -389,7 +389,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("21");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("21");
             }
@@ -409,7 +409,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("9");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("9");
             }
@@ -427,7 +427,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("11");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("11");
             }
@@ -445,7 +445,7 @@ public class PlayerSkill : MonoBehaviour
             {
                 skillList.Add("10");
             }
-            else
+            else if (!value)
             {
                 skillList.Remove("10");
             }

@@ -442,6 +442,7 @@ public class PlayerTests : GameTest
         Assert.Equal(0, Bullets());
         Assert.Contains("能量不足!", Popup());
         player.GetComponent<PlayerSkill>().SetSkill("3");
+        player.GetComponent<PlayerSkill>().SetSkill("3");
         Assert.Equal(40, gm.MaxHp);
         Assert.Null(GameObject.Find(Touch + "SkillBtn"));
         EngineLoop.Run(1);
@@ -449,5 +450,10 @@ public class PlayerTests : GameTest
         Press(Touch + "ShootBtn", false);
         Assert.Equal(5, Bullets());
         Assert.Equal(4, gm.PlayerEnergy);
+        // dropped (once too often), the perk gives the roll and the health back once
+        player.GetComponent<PlayerSkill>().SetSkill("3", false);
+        player.GetComponent<PlayerSkill>().SetSkill("3", false);
+        Assert.Equal(100, gm.MaxHp);
+        Find(Touch + "SkillBtn");
     }
 }

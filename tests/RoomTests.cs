@@ -156,12 +156,15 @@ public class RoomTests : GameTest
         Assert.All(shots, b => Assert.InRange((b.transform.eulerAngles.y - player.transform.eulerAngles.y + 540) % 360 - 180, -5.01f, 5.01f));
         Assert.Equal(200, GameManager.Instance.PlayerEnergy);
 
+        // taken a second time, the perk stays and keeps healing
+        skill.SetSkill("4");
         skill.SetSkill("4");
         for (int i = 0; i < 200; i++)
         {
             SendMessageCenter.SendMessage(E_MessageType.BloodSuckingListener);
         }
         Assert.True(Hp > 10);
+        Assert.Contains("4", skill.skillList);
         skill.SetSkill("4", false);
 
         int hp = Hp;
