@@ -1,6 +1,7 @@
 /*
  * Caches the scene's main joystick object on Awake and, each time it is enabled, subscribes
- * ClickDown to this object's pointer-down event, where it reads the pressed object's position.
+ * ClickDown to this object's pointer-down event (each disable takes it off again), where it reads
+ * the pressed object's position.
  */
 using UnityEngine;
 
@@ -17,7 +18,7 @@ public class MoveJoyStick : MonoBehaviour
     }
     private void OnDisable()
     {
-
+        UguiEventListener.Get(gameObject).onDown -= ClickDown;
     }
     void Start()
     {

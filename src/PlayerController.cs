@@ -200,7 +200,7 @@ public class PlayerController : MonoBehaviour
                     }
                     RaycastHit hit;
                     Physics.Raycast(new Ray(shootPoint.position, shootPoint.forward), out hit, 1000f, 1 << 10 | 1 << 8);//设置红线
-                    Vector3[] points = new Vector3[2] { shootPoint.position, hit.point };
+                    Vector3[] points = new Vector3[2] { shootPoint.position, hit.collider != null ? hit.point : shootPoint.position + shootPoint.forward * 1000f };
                     line.SetPositions(points);
                     line.widthMultiplier = 2;
                 }
@@ -212,7 +212,7 @@ public class PlayerController : MonoBehaviour
                         gatherTime -= Time.deltaTime;
                         if(gatherImg!=null)
                         {
-                            gatherImg.fillAmount = 1 - gatherTime ;
+                            gatherImg.fillAmount = 1 - gatherTime / gatherMaxTime;
                         }
                     }
                     else
@@ -249,7 +249,7 @@ public class PlayerController : MonoBehaviour
                     RaycastHit hit;
                     Physics.Raycast(new Ray(shootPoint.position, shootPoint.forward), out hit, 1000f, 1 << 10 | 1 << 8);//设置红线
                     Debug.DrawLine(shootPoint.position, hit.point, Color.blue);
-                    Vector3[] points = new Vector3[2] { shootPoint.position, hit.point };
+                    Vector3[] points = new Vector3[2] { shootPoint.position, hit.collider != null ? hit.point : shootPoint.position + shootPoint.forward * 1000f };
                     line.SetPositions(points);
                     line.widthMultiplier = 2;
                 }
@@ -1037,7 +1037,7 @@ public class PlayerController : MonoBehaviour
             if (playerModel.GetChild(i).GetComponent<SkinnedMeshRenderer>() != null)
             {
                 material = playerModel.GetChild(i).GetComponent<SkinnedMeshRenderer>().material;
-                SetMaterialRenderingMode(material, RenderingMode.Transparent);
+                SetMaterialRenderingMode(material, RenderingMode.Opaque);
                 material.DOColor(new Color(material.color.r, material.color.g, material.color.b, 1.0f), 0.2f);
             }
 
@@ -1122,7 +1122,7 @@ public class PlayerController : MonoBehaviour
                 }
             }
         }
-        return 0;
+        return playerWeapon.Weapon.Skill;//未触发被动元素时用武器自身的元素
     }
     public enum RenderingMode
     {

@@ -400,8 +400,10 @@ public class PlayerUi : BaseUi
     /// </summary>
     public void TipsOutline()
     {
-        ShortcutExtensions46.DOFade(energyOutline, 0, 0.3f);
-        ShortcutExtensions46.DOFade(energyOutline, 1, 0.1f);
+        ShortcutExtensions46.DOFade(energyOutline, 0, 0.3f).OnComplete(() =>
+        {
+            ShortcutExtensions46.DOFade(energyOutline, 1, 0.1f);
+        });
     }
     /// <summary>
     /// 显示商品

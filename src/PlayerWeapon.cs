@@ -291,12 +291,12 @@ public class PlayerWeapon : MonoBehaviour
                 //如果不是商店道具
                 if (!prop.IsGoods)
                 {
-                    changeWeaponBtn.onClick.RemoveAllListeners();
-                    changeWeaponBtn.onClick.AddListener(ChangeWeapon);
                     if (changeWeaponBtn == null)
                     {
                         changeWeaponBtn = GameObject.Find("EasyTouchControlsCanvas/ChangeWeaponBtn").GetComponent<Button>();
                     }
+                    changeWeaponBtn.onClick.RemoveAllListeners();
+                    changeWeaponBtn.onClick.AddListener(ChangeWeapon);
                     changeWeaponBtn.transform.GetChild(1).GetComponent<Image>().color = new Color(1, 1, 1, 0.4f);
                 }
                 else

@@ -202,12 +202,15 @@ public class PlayerTests : GameTest
         Assert.Contains(Object.FindObjectsOfType<SciFiProjectileScript>(), b => b.transform.localScale.x == 0.5f);
         EngineLoop.Run(2);
 
+        // a weapon with an element of its own (no row of the table has one) hits with it where no perk element rolls
         Arm("6");
+        player.GetComponent<PlayerWeapon>().Weapon.Skill = 2;
         Press(Touch + "ShootBtn", true);
         Transform bead = GameObject.Find("SightBead(Clone)").transform;
         EngineLoop.Run(0.3f);
         Press(Touch + "ShootBtn", false);
         Assert.Equal(bead.position, Object.FindObjectOfType<FlashAttackScript>().transform.position);
+        Assert.Equal(2, Object.FindObjectOfType<FlashAttackScript>().Skill);
 
         Arm("7");
         Press(Touch + "ShootBtn", true);
@@ -216,9 +219,11 @@ public class PlayerTests : GameTest
         EngineLoop.Run(2);
 
         Arm("5");
+        player.GetComponent<PlayerWeapon>().Weapon.Skill = 1;
         Press(Touch + "ShootBtn", true);
         Press(Touch + "ShootBtn", false);
         Assert.Equal(5, Bullets());
+        Assert.All(Object.FindObjectsOfType<SciFiProjectileScript>(), b => Assert.Equal(1, b.skill));
         EngineLoop.Run(2);
 
         Arm("20");
