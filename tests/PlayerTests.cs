@@ -240,12 +240,15 @@ public class PlayerTests : GameTest
         Assert.Contains(Object.FindObjectsOfType<SciFiProjectileScript>(), b => b.transform.localScale.x == 0.5f);
         EngineLoop.Run(2);
 
+        // a weapon with an element of its own (no row of the table has one) hits with it where no perk element rolls
         Arm("6");
+        player.GetComponent<PlayerWeapon>().Weapon.Skill = 2;
         Press(Touch + "ShootBtn", true);
         Transform bead = GameObject.Find("SightBead(Clone)").transform;
         EngineLoop.Run(0.3f);
         Press(Touch + "ShootBtn", false);
         Assert.Equal(bead.position, Object.FindObjectOfType<FlashAttackScript>().transform.position);
+        Assert.Equal(2, Object.FindObjectOfType<FlashAttackScript>().Skill);
 
         Arm("7");
         Press(Touch + "ShootBtn", true);
@@ -254,9 +257,11 @@ public class PlayerTests : GameTest
         EngineLoop.Run(2);
 
         Arm("5");
+        player.GetComponent<PlayerWeapon>().Weapon.Skill = 1;
         Press(Touch + "ShootBtn", true);
         Press(Touch + "ShootBtn", false);
         Assert.Equal(5, Bullets());
+        Assert.All(Object.FindObjectsOfType<SciFiProjectileScript>(), b => Assert.Equal(1, b.skill));
         EngineLoop.Run(2);
 
         Arm("20");
@@ -421,6 +426,19 @@ public class PlayerTests : GameTest
         Assert.Equal(15, pc.speed);
         Assert.InRange(gm.PlayerHp, 60, 65);
         Assert.Equal("火焰元素", gm.Enemyhit);
+
+        // a stop with a slow and a second stop inside it gives the speed back as it was
+        st.AddStop(1);
+        st.AddSlow();
+        st.AddStop(1);
+        Assert.Equal(0, pc.speed);
+        EngineLoop.Run(3);
+        Assert.Equal(15, pc.speed);
+        // damage that reaches GameManager during a roll (a burn tick, a turret's bullet) counts
+        int hp = gm.PlayerHp;
+        Click(Touch + "SkillBtn");
+        gm.PlayerHp -= 10;
+        Assert.Equal(hp - 10, gm.PlayerHp);
     }
 
     [Fact]
@@ -467,6 +485,7 @@ public class PlayerTests : GameTest
         Assert.Equal(0, Bullets());
         Assert.Contains("能量不足!", Popup());
         player.GetComponent<PlayerSkill>().SetSkill("3");
+        player.GetComponent<PlayerSkill>().SetSkill("3");
         Assert.Equal(40, gm.MaxHp);
         Assert.Null(GameObject.Find(Touch + "SkillBtn"));
         EngineLoop.Run(1);
@@ -474,5 +493,10 @@ public class PlayerTests : GameTest
         Press(Touch + "ShootBtn", false);
         Assert.Equal(5, Bullets());
         Assert.Equal(4, gm.PlayerEnergy);
+        // dropped (once too often), the perk gives the roll and the health back once
+        player.GetComponent<PlayerSkill>().SetSkill("3", false);
+        player.GetComponent<PlayerSkill>().SetSkill("3", false);
+        Assert.Equal(100, gm.MaxHp);
+        Find(Touch + "SkillBtn");
     }
 }
