@@ -193,7 +193,7 @@ public class ElementScript : MonoBehaviour
                 case ElementType.Fire:
                     if (player.ImmuneFire)
                     {
-                        return;
+                        break;
                     }
                     else
                     {
@@ -206,7 +206,7 @@ public class ElementScript : MonoBehaviour
                 case ElementType.Poison:
                     if (player.ImmunePoison)
                     {
-                        return;
+                        break;
                     }
                     else
                     {
@@ -223,7 +223,7 @@ public class ElementScript : MonoBehaviour
         {
             if (enemies.Count > 0)
             {
-                foreach (KeyValuePair<EnemyCon, float> e in enemies)
+                foreach (KeyValuePair<EnemyCon, float> e in new List<KeyValuePair<EnemyCon, float>>(enemies))
                 {
                     if (e.Key != null)
                     {

@@ -425,6 +425,17 @@ public class RoomTests : GameTest
         Assert.NotNull(e.transform.Find("Burns(Clone)"));
         EngineLoop.Run(29);
         Assert.True(area == null);
+
+        // A player immune to fire stands in the area unburnt; an enemy that comes in still burns.
+        player.GetComponent<PlayerSkill>().SetSkill("18");
+        Shoot(Put("ObjectMap/FireBottle", 8));
+        EngineLoop.Run(1);
+        player.transform.position = Areas(ElementType.Fire)[0].transform.position;
+        EngineLoop.Frame();
+        EnemyCon other = Enemy("11", 1, 0);
+        EngineLoop.Run(0.5f);
+        Assert.False(Burning(player));
+        Assert.NotNull(other.transform.Find("Burns(Clone)"));
     }
 
     // The element rules: fire sets oil alight (the oil becomes fire), fire and frozen put each other out.
