@@ -32,7 +32,7 @@ public class EnemyBreeding : MonoBehaviour {
         }
         if (Time.timeSinceLevelLoad >= CallCD) {
             CallCD = CallTimer;
-            CallCD += Time.timeSinceLevelLoad + CallTimer;
+            CallCD += Time.timeSinceLevelLoad;
             switch (callMod) {
                 case CallMod.Null://无召唤
                     break;

@@ -276,6 +276,12 @@ public class EnemyTests : GameTest
         EngineLoop.Run(3);
         Assert.Equal(2, breeding.Litbrother.Count);
         Assert.Empty(breeding.Litbrother.Intersect(first));
+        // Once these are gone too, the next call comes one CD (6 s) after the last.
+        List<EnemyCon> second = breeding.Litbrother.ToList();
+        second.ForEach(Kill);
+        EngineLoop.Run(6);
+        Assert.Equal(2, breeding.Litbrother.Count);
+        Assert.Empty(breeding.Litbrother.Intersect(second));
     }
 
     [Fact]
