@@ -335,7 +335,7 @@ public class EnemyClass : PlayerAndEnemyClass
                                 Nav_SetStop();
 
 
-                                if (CD == 0)
+                                if (CD <= 0)
                                 {
                                     Vector3 Distandv3 = tran.GetComponent<Collider>().bounds.center - target.GetComponent<Collider>().bounds.center;
                                     if (Distandv3.sqrMagnitude > AttackArea)
@@ -737,7 +737,7 @@ public class EnemyClass : PlayerAndEnemyClass
 
                 if (navMeshAgent.remainingDistance > Mathf.Max(10, AttackArea / 10))
                 {
-                    navMeshAgent.SetDestination(-v3);
+                    navMeshAgent.SetDestination(transform.position - (v3 - transform.position));
                 }
                 navMeshAgent.angularSpeed = 360;
             }
@@ -2217,7 +2217,10 @@ public class EnemyClass : PlayerAndEnemyClass
             Destroy(AttackPoint.gameObject);
             Destroy(Mark.gameObject);
             Destroy(MyHPslider.gameObject);
-            AnimaCon.SwitchAnimator("Death");
+            if (AnimaCon != null)
+            {
+                AnimaCon.SwitchAnimator("Death");
+            }
             thismodels.GetComponent<ModelDatas>().BlackMaterial();
             StartCoroutine(Reado(DeathReadTimer));
 
@@ -2239,7 +2242,7 @@ public class EnemyClass : PlayerAndEnemyClass
                         StageConds[i] = float.Parse(conds[i]);
                     }
                 }
-                else
+                if (StageConds != null)
                 {
                     if (StageIndex < StageConds.Length)
                     {

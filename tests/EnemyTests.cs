@@ -175,6 +175,8 @@ public class EnemyTests : GameTest
         EnemyCon gun = Spawn("1", 2);
         float swordFrom = Distance(sword, player);
         float gunFrom = Distance(gun, player);
+        // The sword's first CD ends on its way, beyond its reach: it walks on instead of swinging there.
+        Assert.Equal(0, Attacks(sword, 100));
         while (gun.CD > 0.5f)
         {
             EngineLoop.Frame();
@@ -478,8 +480,6 @@ public class EnemyTests : GameTest
         EnemyCon boss = Spawn("24", 10);
         EngineLoop.Run(0.5f);
         boss.Hit(1400, player.transform, AttackType.Gun, Color.white, Color.blue);
-        Assert.Equal(AttackType.Gun, boss.attackType);
-        boss.Hit(1, player.transform, AttackType.Gun, Color.white, Color.blue);
         Assert.Equal(AttackType.Mixed, boss.attackType);
         Assert.Equal(1.25f, boss.basicData.CD);
         boss.Hit(1, player.transform, AttackType.Gun, Color.white, Color.blue);
