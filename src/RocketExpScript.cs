@@ -26,6 +26,7 @@ public class RocketExpScript : MonoBehaviour
     private void OnEnable()
     {
         targetList.Clear();
+        GetComponent<SphereCollider>().enabled = true;
         StartCoroutine("HideTrigger");
     }
 

@@ -70,8 +70,9 @@ public class SplitiBulletClass : BulletClass
                 timer = 0;
             }
         }
-        catch (System.Exception )
+        catch (System.Exception e)
         {
+            Debug.LogError(e);
         }
     }
 

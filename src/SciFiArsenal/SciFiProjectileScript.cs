@@ -171,6 +171,7 @@ namespace SciFiArsenal
             if (hit.tag == "Enemy")
             {
                 EnemyCon ec = hit.GetComponent<EnemyCon>();
+                this.hit = hit.gameObject;
                 // Dead bodies are ignored, so the bullet passes through them.
                 if (!hit.GetComponent<EnemyCon>().Status(EnemyStatus.DeadBody))
                 {
@@ -208,7 +209,6 @@ namespace SciFiArsenal
                     Explode();
                     Destroy(gameObject);
                 }
-                this.hit = hit.gameObject;
             }
             else if (hit.tag == "Respawn" || hit.tag == "Wall")
             {
