@@ -182,6 +182,8 @@ public class EnemyTests : GameTest
         EnemyCon gun = Spawn("1", 2);
         float swordFrom = Distance(sword, player);
         float gunFrom = Distance(gun, player);
+        // The sword's first CD ends on its way, beyond its reach: it walks on instead of swinging there.
+        Assert.Equal(0, Attacks(sword, 100));
         while (gun.CD > 0.5f)
         {
             EngineLoop.Frame();
@@ -283,6 +285,12 @@ public class EnemyTests : GameTest
         EngineLoop.Run(3);
         Assert.Equal(2, breeding.Litbrother.Count);
         Assert.Empty(breeding.Litbrother.Intersect(first));
+        // Once these are gone too, the next call comes one CD (6 s) after the last.
+        List<EnemyCon> second = breeding.Litbrother.ToList();
+        second.ForEach(Kill);
+        EngineLoop.Run(6);
+        Assert.Equal(2, breeding.Litbrother.Count);
+        Assert.Empty(breeding.Litbrother.Intersect(second));
     }
 
     [Fact]
@@ -479,8 +487,6 @@ public class EnemyTests : GameTest
         EnemyCon boss = Spawn("24", 10);
         EngineLoop.Run(0.5f);
         boss.Hit(1400, player.transform, AttackType.Gun, Color.white, Color.blue);
-        Assert.Equal(AttackType.Gun, boss.attackType);
-        boss.Hit(1, player.transform, AttackType.Gun, Color.white, Color.blue);
         Assert.Equal(AttackType.Mixed, boss.attackType);
         Assert.Equal(1.25f, boss.basicData.CD);
         boss.Hit(1, player.transform, AttackType.Gun, Color.white, Color.blue);
