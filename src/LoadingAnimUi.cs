@@ -139,10 +139,10 @@ public class LoadingAnimUi : BaseUi
     // 初始化 各关卡是否通关
     private void InitLevel()
     {
-        // The saved value must be between 1 and 12 for the index below to be valid.
+        // 0 when the key is absent; a value outside 1 to 12 animates the nearest end slider.
         level = PlayerPrefs.GetInt("Close");
         // 显示所通关进度
-        loadSlider = sliders[level - 1];
+        loadSlider = sliders[Mathf.Clamp(level, 1, sliders.Length) - 1];
         // 通关前通关关卡未通关关卡的实时进度
         for (int i = 0; i < sliders.Length; i++)
         {

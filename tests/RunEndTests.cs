@@ -156,5 +156,14 @@ public class RunEndTests : GameTest
         Find("MainCanvas(Clone)/Normal/StartUi(Clone)/StartBtn");
         Assert.Null(GameObject.Find("MainCanvas(Clone)/Normal/LoadingAnimUi(Clone)"));
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
+        // With no saved level yet (0) or past the last one (13) the loading screen ends all the same.
+        foreach (int close in new[] { 0, 13 })
+        {
+            PlayerPrefs.SetInt("Close", close);
+            UiManager.Instance.ShowUI(E_UIID.FailedUi);
+            Click("MainCanvas(Clone)/KeepAbove/FailedUi(Clone)/BackBtn");
+            EngineLoop.Run(2);
+            Assert.Null(GameObject.Find("MainCanvas(Clone)/Normal/LoadingAnimUi(Clone)"));
+        }
     }
 }
