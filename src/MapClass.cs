@@ -741,7 +741,7 @@ public class MapClass : MonoBehaviour
                             {
                                 if (GameObject.Find("Player") != null)
                                 {
-                                    return;
+                                    continue;
                                 }
                             }
                             else if (map.Value.ToUpper() == "RANDOMOBJECT")
@@ -749,6 +749,10 @@ public class MapClass : MonoBehaviour
                                 string randlist = map.IDvalues;
                                 string[] strs = randlist.Split(',');
                                 map = Singleton<CfgController>.Instance.ReadKeyMap(strs[Random.Range(0, strs.Length)]);//随机
+                                if (map.Value == "")
+                                {
+                                    continue;
+                                }
                             }
                             GameObject AirWall = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/" + map.Value), small.transform, false);
                             AirWall.transform.position = startPoint;
@@ -987,7 +991,7 @@ public class MapClass : MonoBehaviour
                         catch (System.Exception)
                         {
 
-                            break;
+                            continue;
                         }
                         
                     }                   

@@ -120,4 +120,21 @@ public class LevelTests : GameTest
         Assert.Equal(new Vector3(2, 2 - 0.952381f, 2), prop.transform.position);
         Assert.Equal(8, room.GetComponentsInChildren<CloseAirWall>().Length);
     }
+
+    // Decoration beside each of a room's four sides skips an empty random draw and the player cell once a player exists.
+    [Fact]
+    public void DecorationSkipsEmptyDrawsAndAPlacedPlayer()
+    {
+        MapClass map = LevelOneMap();
+        map.MapData = new Dictionary<string, Map> { { "1", new Map { Levels = 1, CloseType = "REWARDS", Enemy = "", Data = new List<string> { "1" } } } };
+        map.GetMapData(new[] { 1 });
+        CfgController cfg = Singleton<CfgController>.Instance;
+        cfg.dicKeyMap["E"] = new KeyMappingCfg { Value = "" };
+        cfg.dicKeyMap["RE"] = new KeyMappingCfg { Value = "RandomObject", IDvalues = "E" };
+        cfg.dicDecorMap["D"] = new DecorMap { Datas = new List<string> { "RE+1,P+1" } };
+        map.Close.DecorID = "D";
+        new GameObject("Player");
+        map.DecorMap();
+        Assert.Equal(8, map.smallcloseDic[1].GetComponentsInChildren<Transform>().Count(t => t.name == "DefaultCube(Clone)"));
+    }
 }
