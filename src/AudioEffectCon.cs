@@ -80,6 +80,9 @@ public class AudioEffectCon : MonoBehaviour
     {
         var Timer = clip.length;
         yield return new WaitForSeconds(Timer);
-        audio.clip = null;
+        if (audio.clip == clip)
+        {
+            audio.clip = null;
+        }
     }
 }

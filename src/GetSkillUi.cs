@@ -155,6 +155,7 @@ public class GetSkillUi : BaseUi
         {
             getcount--;
             RandomSkillItem();
+            SelectToggle(true);
             getCountText.text = "剩余强化次数:" + getcount;
         }
         else

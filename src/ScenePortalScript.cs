@@ -30,6 +30,7 @@ public class ScenePortalScript : MonoBehaviour
                 {
                     UnitySingleton<LevelManager>.Instance.Schedule = 0;
                     Singleton<SceneController>.Instance.LoadSceneAsync(LoadSceneName);
+                    inPortal = false;
                 }
                 else
                 {

@@ -79,6 +79,6 @@ public class StartUi : BaseUi
     private void InitBackLevel()
     {
         int level = UnitySingleton<DataManager>.Instance.userData.level;
-        levelText.text = (level / 4 + 1) + "-" + level % 4;
+        levelText.text = ((level - 1) / 4 + 1) + "-" + ((level - 1) % 4 + 1);
     }
 }

@@ -25,6 +25,7 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component
                     if (go == null)
                     {
                         Debug.LogError("场景里找不到UnitySingletonObj物体");
+                        return null;
                     }
                 }
                 // 在该节点下查找脚本组件
