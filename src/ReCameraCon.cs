@@ -26,10 +26,10 @@ public class ReCameraCon : MonoBehaviour
          ReInsDestroy();
          ReInsElementArea();
         yield return new WaitForSeconds(.25f);
-        dd();
-        dd1();
-        dd2();
-        dd3();
+        ClearBullet();
+        ClearInsEffect();
+        ClearInsDestroy();
+        ClearInsElementArea();
         Destroy(gameObject);
     }
     public virtual void ReBullet()
@@ -46,7 +46,7 @@ public class ReCameraCon : MonoBehaviour
             }
         }
     }
-    public void dd()
+    public void ClearBullet()
     {
         foreach (var item in bullets)
         {
@@ -65,7 +65,7 @@ public class ReCameraCon : MonoBehaviour
                 IEffs.Add(game1);
         }
     }
-    private void dd1()
+    private void ClearInsEffect()
     {
         for (int i = 0; i < IEffs.Count; i++)
         {
@@ -85,7 +85,7 @@ public class ReCameraCon : MonoBehaviour
             }
         }
     }
-    private void dd2()
+    private void ClearInsDestroy()
     {
         for (int i = 0; i < Ides.Count; i++)
         {
@@ -101,7 +101,7 @@ public class ReCameraCon : MonoBehaviour
         EAreas.Add(game2);
         EAreas.Add(game3);
     }
-    private void dd3()
+    private void ClearInsElementArea()
     {
         foreach (var item in EAreas)
         {
