@@ -30,13 +30,13 @@ public static class AllStatic
     /// </summary>
     public static Object FindCreatObj(this GameObject game, string name)
     {
-        GameObject game1 = GameObject.Find(name);
-        if (game1 == null)
+        GameObject obj = GameObject.Find(name);
+        if (obj == null)
         {
-            game1 = new GameObject(name);
-            return game1;
+            obj = new GameObject(name);
+            return obj;
         }
-        return game1;
+        return obj;
     }
     #region 重写
     /// <summary>

@@ -40,9 +40,9 @@ public class ReCameraCon : MonoBehaviour
         {
             if (i != 6)
             {
-                var game1 = Instantiate(Resources.Load<GameObject>("GamePrefabs/QXPrefab/" + (BulletType)i), transform.position + Vector3.forward, Quaternion.identity);
-                game1.GetComponent<BulletCon>().ReDestroy();
-                bullets.HasAdd(game1);
+                var bullet = Instantiate(Resources.Load<GameObject>("GamePrefabs/QXPrefab/" + (BulletType)i), transform.position + Vector3.forward, Quaternion.identity);
+                bullet.GetComponent<BulletCon>().ReDestroy();
+                bullets.HasAdd(bullet);
             }
         }
     }
@@ -61,8 +61,8 @@ public class ReCameraCon : MonoBehaviour
         var lens = Singleton<GlobalDatas>.Instance.GetEnumLen(ps1);
         for (int i = 0; i < lens; i++)
         {
-                var game1 =(GameObject) ObjectPool.instance.Get("QXPrefab/" + (InsEffect)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+10), Quaternion.identity);
-                IEffs.Add(game1);
+                var effect =(GameObject) ObjectPool.instance.Get("QXPrefab/" + (InsEffect)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+10), Quaternion.identity);
+                IEffs.Add(effect);
         }
     }
     private void ClearInsEffect()
@@ -80,8 +80,8 @@ public class ReCameraCon : MonoBehaviour
         {
             if (i!=1)
             {
-                var game1 = (GameObject)ObjectPool.instance.Get("QXPrefab/" + (DestroyType)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+ 10), Quaternion.identity);
-                Ides.Add(game1);
+                var effect = (GameObject)ObjectPool.instance.Get("QXPrefab/" + (DestroyType)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+ 10), Quaternion.identity);
+                Ides.Add(effect);
             }
         }
     }
@@ -94,12 +94,12 @@ public class ReCameraCon : MonoBehaviour
     }
     private void ReInsElementArea()
     {
-        var game1 = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Fire"), transform.position + Vector3.forward, Quaternion.identity);
-        var game2 = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Poison"), game1.transform.position + Vector3.forward*6, Quaternion.identity);
-        var game3 = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Frozen"), game2.transform.position + Vector3.forward * 6, Quaternion.identity);
-        EAreas.Add(game1);
-        EAreas.Add(game2);
-        EAreas.Add(game3);
+        var fireArea = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Fire"), transform.position + Vector3.forward, Quaternion.identity);
+        var poisonArea = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Poison"), fireArea.transform.position + Vector3.forward*6, Quaternion.identity);
+        var frozenArea = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/ElementArea_Frozen"), poisonArea.transform.position + Vector3.forward * 6, Quaternion.identity);
+        EAreas.Add(fireArea);
+        EAreas.Add(poisonArea);
+        EAreas.Add(frozenArea);
     }
     private void ClearInsElementArea()
     {
