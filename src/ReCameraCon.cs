@@ -38,7 +38,7 @@ public class ReCameraCon : MonoBehaviour
         var lens= Singleton<GlobalDatas>.Instance.GetEnumLen(ps1);
         for (int i = 0; i < lens; i++)
         {
-            if (i != 6)
+            if (i != (int)BulletType.SplitiBullet)
             {
                 var bullet = Instantiate(Resources.Load<GameObject>("GamePrefabs/QXPrefab/" + (BulletType)i), transform.position + Vector3.forward, Quaternion.identity);
                 bullet.GetComponent<BulletCon>().ReDestroy();
@@ -78,7 +78,7 @@ public class ReCameraCon : MonoBehaviour
         var lens = Singleton<GlobalDatas>.Instance.GetEnumLen(item);
         for (int i = 0; i < lens; i++)
         {
-            if (i!=1)
+            if (i!=(int)DestroyType.Null)
             {
                 var effect = (GameObject)ObjectPool.instance.Get("QXPrefab/" + (DestroyType)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+ 10), Quaternion.identity);
                 Ides.Add(effect);
