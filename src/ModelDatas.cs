@@ -74,19 +74,19 @@ public class ModelDatas : MonoBehaviour {
     public void ModleStroke(bool of) {
         if (of) {
             for (int i = 0; i < meshRenderers.Length; i++) {
-                Material[] ff = new Material[meshRenderers[i].sharedMaterials.Length + 1];
-                for (int h = 0; h < ff.Length; h++) {
-                    if (h == ff.Length - 1) {
-                        ff[h] = Stroke;
+                Material[] strokeMats = new Material[meshRenderers[i].sharedMaterials.Length + 1];
+                for (int h = 0; h < strokeMats.Length; h++) {
+                    if (h == strokeMats.Length - 1) {
+                        strokeMats[h] = Stroke;
                     } else {
                         if (meshRenderers[i].sharedMaterials[h] == Stroke) {
-                            ff = meshRenderers[i].sharedMaterials;
+                            strokeMats = meshRenderers[i].sharedMaterials;
                             break;
                         }
-                        ff[h] = meshRenderers[i].sharedMaterials[h];
+                        strokeMats[h] = meshRenderers[i].sharedMaterials[h];
                     }
                 }
-                meshRenderers[i].sharedMaterials = ff;
+                meshRenderers[i].sharedMaterials = strokeMats;
             }
         } else {
             for (int i = 0; i < meshRenderers.Length; i++) {
