@@ -78,8 +78,7 @@ public class AudioEffectCon : MonoBehaviour
     }
     IEnumerator EndTimer(AudioSource audio, AudioClip clip)
     {
-        var Timer = clip.length;
-        yield return new WaitForSeconds(Timer);
+        yield return new WaitForSeconds(clip.length);
         if (audio.clip == clip)
         {
             audio.clip = null;

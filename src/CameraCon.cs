@@ -40,7 +40,6 @@ public class CameraCon : CameraClass
 
     public void OnDestroy()
     {
-        float rotation = RenderSettings.skybox.GetFloat("_Rotation");
         RenderSettings.skybox.SetFloat("_Rotation", 0);
     }
 
