@@ -309,7 +309,7 @@ public class GlobalDatas : Singleton<GlobalDatas>
     /// <param name="color"></param>
     public Transform AttackPointTips_Fun(Vector3 Tpoint, float t, Color color)
     {
-        GameObject Tipsobj = (GameObject)ObjectPool.instance.Get("QXPrefab/AttackPre/AttackPointTips", Tpoint, Quaternion.identity);
+        GameObject Tipsobj = ObjectPool.instance.Get("QXPrefab/AttackPre/AttackPointTips", Tpoint, Quaternion.identity);
         Tipsobj.GetComponent<ReEffect>().timer = t;
         ParticleSystem[] pss = Tipsobj.GetComponentsInChildren<ParticleSystem>();
         foreach (var item in pss)
@@ -335,7 +335,7 @@ public class GlobalDatas : Singleton<GlobalDatas>
         GameObject _Go;
         if (isredo)
         {
-            _Go = (GameObject)ObjectPool.instance.Get("QXPrefab/" + inQXobj, new Vector3(0, -99, 0), Quaternion.identity);
+            _Go = ObjectPool.instance.Get("QXPrefab/" + inQXobj, new Vector3(0, -99, 0), Quaternion.identity);
             _Go.transform.parent = HPslider_Canvas.transform;
             _Go.transform.localScale = Vector3.one;
         }

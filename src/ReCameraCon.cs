@@ -61,7 +61,7 @@ public class ReCameraCon : MonoBehaviour
         var lens = Singleton<GlobalDatas>.Instance.GetEnumLen(ps1);
         for (int i = 0; i < lens; i++)
         {
-                var effect =(GameObject) ObjectPool.instance.Get("QXPrefab/" + (InsEffect)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+10), Quaternion.identity);
+                var effect = ObjectPool.instance.Get("QXPrefab/" + (InsEffect)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+10), Quaternion.identity);
                 IEffs.Add(effect);
         }
     }
@@ -80,7 +80,7 @@ public class ReCameraCon : MonoBehaviour
         {
             if (i!=(int)DestroyType.Null)
             {
-                var effect = (GameObject)ObjectPool.instance.Get("QXPrefab/" + (DestroyType)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+ 10), Quaternion.identity);
+                var effect = ObjectPool.instance.Get("QXPrefab/" + (DestroyType)i, new Vector3(transform.position.x, transform.position.y, transform.position.z+ 10), Quaternion.identity);
                 Ides.Add(effect);
             }
         }
