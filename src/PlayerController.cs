@@ -365,16 +365,14 @@ public class PlayerController : MonoBehaviour
         if (skill2Time > 0) //技能时间计算
         {
             skill2Time -= Time.deltaTime;
-            double dd = Convert.ToDouble(Convert.ToDouble(skill2Time) / Convert.ToDouble(Skill2MaxTime));
-            fillImg.fillAmount = (float)dd;
+            fillImg.fillAmount = skill2Time / Skill2MaxTime;
         }
         else
         {
             if (skill2Time < 0)
             {
                 skill2Time = 0;
-                double dd = Convert.ToDouble(Convert.ToDouble(skill2Time) / Convert.ToDouble(Skill2MaxTime));
-                fillImg.fillAmount = (float)dd;
+                fillImg.fillAmount = skill2Time / Skill2MaxTime;
             }
         }
     }
