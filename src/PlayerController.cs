@@ -159,8 +159,8 @@ public class PlayerController : MonoBehaviour
         GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.None;
         try
         {
-            var etC = SceneManager.GetActiveScene().name.Substring(6);
-            LevelManager.Instance.InitLevel(int.Parse(etC));
+            var level = SceneManager.GetActiveScene().name.Substring(6);
+            LevelManager.Instance.InitLevel(int.Parse(level));
         }
         catch (System.Exception)
         {
