@@ -1091,11 +1091,11 @@ public class PlayerController : MonoBehaviour
     }
     private int CheckoutElementAdd()
     {
-        int skill = 0;
-        skill = UnityEngine.Random.Range(1, 101);
+        int randomElement = 0;
+        randomElement = UnityEngine.Random.Range(1, 101);
         if (this.skill.PoisonAttack)
         {
-            if (skill <= 10)
+            if (randomElement <= 10)
             {
            
                 return 3;
@@ -1105,7 +1105,7 @@ public class PlayerController : MonoBehaviour
         {
             if (this.skill.FireAttack)//火属性
             {
-                if (skill > 10 && skill <= 20)
+                if (randomElement > 10 && randomElement <= 20)
                 {
 
                     return 1;
@@ -1113,7 +1113,7 @@ public class PlayerController : MonoBehaviour
             }
             else if(this.skill.FrozenAttack)
             {
-                if (skill > 20 && skill <= 30)
+                if (randomElement > 20 && randomElement <= 30)
                 {
 
                     return 2;
