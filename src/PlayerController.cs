@@ -812,7 +812,7 @@ public class PlayerController : MonoBehaviour
             playerObj.SetActive(false);
             blockObj.SetActive(true);
             fartParticle.GetComponent<ParticleSystem>().Play();
-            yield return new WaitForSeconds(0.6f - 0);
+            yield return new WaitForSeconds(0.6f);
             if (!OnSkill)
             {
                 blockObj.SetActive(false);
