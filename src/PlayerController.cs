@@ -159,8 +159,8 @@ public class PlayerController : MonoBehaviour
         GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.None;
         try
         {
-            var etC = SceneManager.GetActiveScene().name.Substring(6);
-            LevelManager.Instance.InitLevel(int.Parse(etC));
+            var level = SceneManager.GetActiveScene().name.Substring(6);
+            LevelManager.Instance.InitLevel(int.Parse(level));
         }
         catch (System.Exception)
         {
@@ -365,16 +365,14 @@ public class PlayerController : MonoBehaviour
         if (skill2Time > 0) //技能时间计算
         {
             skill2Time -= Time.deltaTime;
-            double dd = Convert.ToDouble(Convert.ToDouble(skill2Time) / Convert.ToDouble(Skill2MaxTime));
-            fillImg.fillAmount = (float)dd;
+            fillImg.fillAmount = skill2Time / Skill2MaxTime;
         }
         else
         {
             if (skill2Time < 0)
             {
                 skill2Time = 0;
-                double dd = Convert.ToDouble(Convert.ToDouble(skill2Time) / Convert.ToDouble(Skill2MaxTime));
-                fillImg.fillAmount = (float)dd;
+                fillImg.fillAmount = skill2Time / Skill2MaxTime;
             }
         }
     }
@@ -814,7 +812,7 @@ public class PlayerController : MonoBehaviour
             playerObj.SetActive(false);
             blockObj.SetActive(true);
             fartParticle.GetComponent<ParticleSystem>().Play();
-            yield return new WaitForSeconds(0.6f - 0);
+            yield return new WaitForSeconds(0.6f);
             if (!OnSkill)
             {
                 blockObj.SetActive(false);
@@ -1093,11 +1091,11 @@ public class PlayerController : MonoBehaviour
     }
     private int CheckoutElementAdd()
     {
-        int skill = 0;
-        skill = UnityEngine.Random.Range(1, 101);
+        int randomElement = 0;
+        randomElement = UnityEngine.Random.Range(1, 101);
         if (this.skill.PoisonAttack)
         {
-            if (skill <= 10)
+            if (randomElement <= 10)
             {
            
                 return 3;
@@ -1107,7 +1105,7 @@ public class PlayerController : MonoBehaviour
         {
             if (this.skill.FireAttack)//火属性
             {
-                if (skill > 10 && skill <= 20)
+                if (randomElement > 10 && randomElement <= 20)
                 {
 
                     return 1;
@@ -1115,7 +1113,7 @@ public class PlayerController : MonoBehaviour
             }
             else if(this.skill.FrozenAttack)
             {
-                if (skill > 20 && skill <= 30)
+                if (randomElement > 20 && randomElement <= 30)
                 {
 
                     return 2;
