@@ -1323,9 +1323,9 @@ public class EnemyClass : PlayerAndEnemyClass
         transform.LookAt(JDpoint);
         float disangle = Mathf.Min(1, (transform.position - JDpoint).sqrMagnitude / JDistance) * 90;
         transform.rotation = transform.rotation * Quaternion.Euler(Mathf.Clamp(-disangle, -(90 - 48), +(90 - 48)), 0, 0);
-        float jk = (transform.position - JDpoint).sqrMagnitude;
+        float distanceSquared = (transform.position - JDpoint).sqrMagnitude;
 
-        transform.Translate(Vector3.forward * Mathf.Min(0.5f, jk));
+        transform.Translate(Vector3.forward * Mathf.Min(0.5f, distanceSquared));
 
         if ((transform.position - JDpoint).sqrMagnitude < 1)
         {
