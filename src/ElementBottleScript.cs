@@ -160,17 +160,17 @@ public class ElementBottleScript : MonoBehaviour
                 skill = 3;
                 break;
         }
-        var a= Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 0, 0));
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
-        a = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 90, 0));
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
-        a = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 180, 0));
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
-        a = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 270, 0));
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
-        a.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
+        var bullet= Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 0, 0));
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
+        bullet = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 90, 0));
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
+        bullet = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 180, 0));
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
+        bullet = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 2, transform.position.z), Quaternion.Euler(0, 270, 0));
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().skill = skill;
+        bullet.GetComponent<SciFiArsenal.SciFiProjectileScript>().IsBarbetteBullet = true;
     }
 }
