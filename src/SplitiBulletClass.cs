@@ -19,8 +19,7 @@ public class SplitiBulletClass : BulletClass
     {
             if (b1==null)
             {
-                GameObject bullet = (GameObject)ObjectPool.instance.Get("QXPrefab/" + name, transform.position, Quaternion.identity);
-                b1 = bullet;
+                b1 = (GameObject)ObjectPool.instance.Get("QXPrefab/" + name, transform.position, Quaternion.identity);
             }
 
             b1.transform.parent = transform;
