@@ -489,8 +489,8 @@ public class MapClass : MonoBehaviour
 
         bridgeParent.transform.parent = transform;
         Vector3 pos = start;
-        Vector3 temp = Vector3.zero;
-        Vector3 vv3 = Vector3.zero;
+        Vector3 wallPoint = Vector3.zero;
+        Vector3 wallSize = Vector3.zero;
         bool isINsSend = true;
         for (int j = 0; j < Close.BridgeWidth; j++)
         {
@@ -505,7 +505,7 @@ public class MapClass : MonoBehaviour
                      connDir == -Vector3.forward)
                 {
                     bridgeWallpos.x -= 2f;
-                    vv3 = new Vector3(2f, Close.Clointerval * InterVal * 100, Close.Clointerval * InterVal);
+                    wallSize = new Vector3(2f, Close.Clointerval * InterVal * 100, Close.Clointerval * InterVal);
                    
                     if (connDir == Vector3.forward)
                     {
@@ -523,7 +523,7 @@ public class MapClass : MonoBehaviour
                 else 
                 {
                     bridgeWallpos.z += 2f;
-                    vv3 = new Vector3(Close.Clointerval * InterVal, Close.Clointerval * InterVal * 100,2f);
+                    wallSize = new Vector3(Close.Clointerval * InterVal, Close.Clointerval * InterVal * 100,2f);
 
 
                     if (connDir == -Vector3.right)
@@ -541,12 +541,12 @@ public class MapClass : MonoBehaviour
                 }
                 GameObject AirWall = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/AirWall"), bridgeWallpos, Quaternion.identity);
                 AirWall.transform.parent = bridgeParent.transform;
-                AirWall.GetComponent<BoxCollider>().size = vv3;
+                AirWall.GetComponent<BoxCollider>().size = wallSize;
                 Destroy(AirWall.GetComponent<Rigidbody>());
                 AirWall.tag = "Bridges";
 
 
-                temp = AirWall.transform.position;
+                wallPoint = AirWall.transform.position;
 
 
 
@@ -633,15 +633,15 @@ public class MapClass : MonoBehaviour
                 if (connDir == Vector3.forward ||
                     connDir == -Vector3.forward)
                 {
-                    temp.x += (Close.BridgeWidth * InterVal) + 2;
+                    wallPoint.x += (Close.BridgeWidth * InterVal) + 2;
                 }
                 else 
                 {                    
-                    temp.z -= ((Close.BridgeWidth * InterVal) + 2);
+                    wallPoint.z -= ((Close.BridgeWidth * InterVal) + 2);
                 }
-                GameObject AirWall = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/AirWall"), temp, Quaternion.identity);
+                GameObject AirWall = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/AirWall"), wallPoint, Quaternion.identity);
                 AirWall.transform.parent = bridgeParent.transform;               
-                AirWall.GetComponent<BoxCollider>().size = vv3;               
+                AirWall.GetComponent<BoxCollider>().size = wallSize;               
                 Destroy(AirWall.GetComponent<Rigidbody>());
                 AirWall.tag = "Bridges";
             }
@@ -849,27 +849,27 @@ public class MapClass : MonoBehaviour
                 r = onlyDir;
             else
             {
-                int aopsdi=onlyDir;
+                int sideDir=onlyDir;
                 switch (onlyDir)
                 {
                     case 0:
-                        aopsdi = 2;
+                        sideDir = 2;
                         break;
                     case 1:
-                        aopsdi = 3;
+                        sideDir = 3;
                         break;
                     case 2:
-                        aopsdi = 1;
+                        sideDir = 1;
                         break;
                     case 3:
-                        aopsdi = 0;
+                        sideDir = 0;
                         break;
                     default:
                         Debug.Log("没有这样的方向 " + onlyDir);
                         break;
                 }
                 //单向方向，反向思路不成立。
-                r =Random.Range(0,2)==0?  onlyDir: aopsdi;
+                r =Random.Range(0,2)==0?  onlyDir: sideDir;
             }
             if (onlyDir == BossDir)
             {
@@ -1087,9 +1087,9 @@ public class MapClass : MonoBehaviour
                                 if (map.Enemy != "")
                                 {
                                     int Maxvacan = (int)Mathf.Round(smallcloseDic[smallcloseDic.Count].Size.x * smallcloseDic[smallcloseDic.Count].Size.z - smallcloseDic[smallcloseDic.Count].BaseBoxes.Count);
-                                    int _eulaved = _MapInsEnemy.GetNumber - smallcloseDic[smallcloseDic.Count].enemyClasses.Count;
+                                    int _remainNum = _MapInsEnemy.GetNumber - smallcloseDic[smallcloseDic.Count].enemyClasses.Count;
 
-                                    if (Random.Range(_eulaved, Maxvacan) >= Maxvacan - _eulaved || DefeatNum >= Mathf.Round(smallcloseDic[smallcloseDic.Count].Size.x * smallcloseDic[smallcloseDic.Count].Size.z / Mathf.Max(_MapInsEnemy.GetNumber, 1)))
+                                    if (Random.Range(_remainNum, Maxvacan) >= Maxvacan - _remainNum || DefeatNum >= Mathf.Round(smallcloseDic[smallcloseDic.Count].Size.x * smallcloseDic[smallcloseDic.Count].Size.z / Mathf.Max(_MapInsEnemy.GetNumber, 1)))
                                     {
                                         DefeatNum = 0;
                                         GameObject gm = _MapInsEnemy.InsEnemy(point, smallclose.GetComponent<SmallClose>());
@@ -1108,9 +1108,9 @@ public class MapClass : MonoBehaviour
                                 else if (smallcloseDic[smallcloseDic.Count].enemyClasses.Count < map.EnemyNumber)
                                 {
                                     int Maxvacan = (int)Mathf.Round(smallcloseDic[smallcloseDic.Count].Size.x * smallcloseDic[smallcloseDic.Count].Size.z - smallcloseDic[smallcloseDic.Count].BaseBoxes.Count);
-                                    int _eulaved = map.EnemyNumber - smallcloseDic[smallcloseDic.Count].enemyClasses.Count;
+                                    int _remainNum = map.EnemyNumber - smallcloseDic[smallcloseDic.Count].enemyClasses.Count;
 
-                                    if (Random.Range(_eulaved, Maxvacan) >= Maxvacan - _eulaved || DefeatNum >= Mathf.Round(smallcloseDic[smallcloseDic.Count].Size.x * smallcloseDic[smallcloseDic.Count].Size.z / Mathf.Max(map.EnemyNumber, 1)))
+                                    if (Random.Range(_remainNum, Maxvacan) >= Maxvacan - _remainNum || DefeatNum >= Mathf.Round(smallcloseDic[smallcloseDic.Count].Size.x * smallcloseDic[smallcloseDic.Count].Size.z / Mathf.Max(map.EnemyNumber, 1)))
                                     {
                                         DefeatNum = 0;
                                         GameObject _enemy = Instantiate(Resources.Load<GameObject>("GamePrefabs/ObjectMap/" + "Enemy"), smallclose, false);
