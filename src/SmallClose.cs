@@ -286,8 +286,8 @@ public class SmallClose : MonoBehaviour {
     /// <param name="enemy"></param>
     public virtual void RemoveEnemy(GameObject enemy) {
         int index = 0;
-        EnemyCon tarde = enemy.GetComponent<EnemyCon>();
-        enemyClasses.Remove(tarde);
+        EnemyCon enemyCon = enemy.GetComponent<EnemyCon>();
+        enemyClasses.Remove(enemyCon);
         for (int i = 0; i < enemyClasses.Count; i++) {
             if (enemyClasses[i] != null && !enemyClasses[i].Status(EnemyStatus.DeadBody)) {
                 index++;
@@ -321,12 +321,12 @@ public class SmallClose : MonoBehaviour {
     /// <param name="of"></param>
     public virtual void Fun_BridgesOF(bool of, List<GameObject> games) {
         for (int i = 0; i < games.Count; i++) {
-            Animator giniuator = games[i].GetComponent<Animator>();
-            if (giniuator == null) {                //只有处理是否被触发过的on  没有触发过的保持需要触发状态
-                giniuator = games[i].AddComponent<Animator>();
+            Animator animator = games[i].GetComponent<Animator>();
+            if (animator == null) {                //只有处理是否被触发过的on  没有触发过的保持需要触发状态
+                animator = games[i].AddComponent<Animator>();
             }
-            giniuator.runtimeAnimatorController = ThisAnimator.runtimeAnimatorController;
-            giniuator.SetBool("Dis", !of);
+            animator.runtimeAnimatorController = ThisAnimator.runtimeAnimatorController;
+            animator.SetBool("Dis", !of);
         }
     }
 
