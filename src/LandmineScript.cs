@@ -70,13 +70,13 @@ public class LandmineScript : MonoBehaviour
         {
             if (boomState == true)
             {
-                WorldTxtDatas wdatas2;
-                wdatas2 = new WorldTxtDatas();
-                wdatas2._Contents = (50).ToString();
-                wdatas2.Fontsize = 53;
-                wdatas2._TxtColor = new Color(1, 0.8f, 0);
-                wdatas2._OutColor = new Color(1, 0.5f, 0.2f);
-                other.GetComponent<EnemyClass>().MinHP(enemyAtk, transform, wdatas2);
+                WorldTxtDatas wdatas;
+                wdatas = new WorldTxtDatas();
+                wdatas._Contents = (50).ToString();
+                wdatas.Fontsize = 53;
+                wdatas._TxtColor = new Color(1, 0.8f, 0);
+                wdatas._OutColor = new Color(1, 0.5f, 0.2f);
+                other.GetComponent<EnemyClass>().MinHP(enemyAtk, transform, wdatas);
             }
         }
     }

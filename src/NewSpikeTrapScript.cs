@@ -58,13 +58,13 @@ public class NewSpikeTrapScript : MonoBehaviour
         }
         else if (other.tag == "Enemy")
         {
-            WorldTxtDatas wdatas2;
-            wdatas2 = new WorldTxtDatas();
-            wdatas2._Contents = (20).ToString();
-            wdatas2.Fontsize = 53;
-            wdatas2._TxtColor = new Color(1, 1, 1);
-            wdatas2._OutColor = new Color(0, 0, 0, 0.5f);
-            other.GetComponent<EnemyClass>().MinHP(20, transform, wdatas2);
+            WorldTxtDatas wdatas;
+            wdatas = new WorldTxtDatas();
+            wdatas._Contents = (20).ToString();
+            wdatas.Fontsize = 53;
+            wdatas._TxtColor = new Color(1, 1, 1);
+            wdatas._OutColor = new Color(0, 0, 0, 0.5f);
+            other.GetComponent<EnemyClass>().MinHP(20, transform, wdatas);
         }
     }
 }
