@@ -72,7 +72,7 @@ public class LandmineScript : MonoBehaviour
             {
                 WorldTxtDatas wdatas;
                 wdatas = new WorldTxtDatas();
-                wdatas._Contents = (50).ToString();
+                wdatas._Contents = enemyAtk.ToString();
                 wdatas.Fontsize = 53;
                 wdatas._TxtColor = new Color(1, 0.8f, 0);
                 wdatas._OutColor = new Color(1, 0.5f, 0.2f);
