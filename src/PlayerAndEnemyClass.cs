@@ -265,7 +265,7 @@ public class PlayerAndEnemyClass : MonoBehaviour
     {
         if (destroyType != DestroyType.Null)
         {
-            return (GameObject)ObjectPool.instance.Get("QXPrefab/" + destroyType.ToString(), transform.position, Quaternion.identity);
+            return ObjectPool.instance.Get("QXPrefab/" + destroyType.ToString(), transform.position, Quaternion.identity);
         }
         return null;
     }
@@ -277,7 +277,7 @@ public class PlayerAndEnemyClass : MonoBehaviour
         GameObject stObj;
         if (StTran == null)
         {
-            stObj = (GameObject)ObjectPool.instance.Get("QXPrefab/Exception/" + status.ToString(), point, Quaternion.identity);
+            stObj = ObjectPool.instance.Get("QXPrefab/Exception/" + status.ToString(), point, Quaternion.identity);
         }
         else { stObj = StTran.gameObject; }
         stObj.transform.parent = transform; stObj.transform.position = point;

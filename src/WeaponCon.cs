@@ -25,7 +25,7 @@ public class WeaopnClass : MonoBehaviour
         Vector3 v3 = Vector3.zero;
         for (int i = 0; i < bulletCfg.BulletNumber; i++)
         {
-            GameObject bullet = (GameObject)ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), transform.position, Quaternion.identity);
+            GameObject bullet = ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), transform.position, Quaternion.identity);
             SetBulData(bullet);
 
             bullet.transform.parent = this.transform;
@@ -52,7 +52,7 @@ public class WeaopnClass : MonoBehaviour
         {
             for (int i = Random.Range(3, 10), t = 0; t < i; t++)
             {
-                GameObject bullet = (GameObject)ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), transform.position, Quaternion.identity);
+                GameObject bullet = ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), transform.position, Quaternion.identity);
                 bullet.transform.parent = transform;
                 bullet.transform.localPosition = Vector3.zero;
                 Vector3 v3 = new Vector3() { y = Random.Range(-16, 32), z = Random.Range(-16, 32), };
@@ -94,7 +94,7 @@ public class WeaopnClass : MonoBehaviour
             {
                 for (int i = 0; i < bulletCfg.BulletNumber; i++)
                 {
-                    GameObject bullet = (GameObject)ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), tran.position, Quaternion.identity);
+                    GameObject bullet = ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), tran.position, Quaternion.identity);
 
                     bullet.transform.parent = tran;
                     bullet.transform.localPosition = v3[t];
@@ -162,7 +162,7 @@ public class WeaopnClass : MonoBehaviour
             if (Time.timeSinceLevelLoad >= firetimer)
             {
                 {
-                    GameObject bullet = (GameObject)ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), transform.position, Quaternion.identity);
+                    GameObject bullet = ObjectPool.instance.Get("QXPrefab/" + bulletCfg.BulletType.ToString(), transform.position, Quaternion.identity);
                     bullet.transform.parent = transform;
                     bullet.transform.localPosition = Vector3.zero;
                     Vector3 v3 = new Vector3() { y = Random.Range(-16, 32), z = Random.Range(-16, 32), };
