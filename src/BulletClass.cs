@@ -299,7 +299,7 @@ public class BulletClass : MonoBehaviour {
     {
         try
         {
-            var go = (GameObject)ObjectPool.instance.Get("QXPrefab/BulletHit/" + bulletType.ToString() + "_Hit", this.transform.position, Quaternion.identity);
+            var go = ObjectPool.instance.Get("QXPrefab/BulletHit/" + bulletType.ToString() + "_Hit", this.transform.position, Quaternion.identity);
 
             Singleton<GlobalDatas>.Instance.EffectSize_Fun(go.transform, (float)EBullet.BulletSize);
         }

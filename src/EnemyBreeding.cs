@@ -68,7 +68,7 @@ public class EnemyBreeding : MonoBehaviour {
     /// <summary> 实例化敌人 </summary>
     /// <param name="addlist">是否加入召唤列表 </param>
     private void InsEnemy(Vector3 Locapoint, bool addlist) {
-        GameObject go = (GameObject)ObjectPool.instance.Get("ObjectMap/Enemy", transform.position, Quaternion.identity);
+        GameObject go = ObjectPool.instance.Get("ObjectMap/Enemy", transform.position, Quaternion.identity);
         go.GetComponent<EnemyCon>().onSmallClose = transform.GetComponent<EnemyCon>().onSmallClose;
         string[] sid = Eid.Split(',');
         go.GetComponent<EnemyCon>().IsBread = true;

@@ -1112,7 +1112,7 @@ public class EnemyClass : PlayerAndEnemyClass
 
         if(stingSword == null)
         {
-            GameObject re =(GameObject) ObjectPool.instance.Get("QXPrefab/" + EnemyWeapon.ToString(), transform.position, Quaternion.identity);
+            GameObject re = ObjectPool.instance.Get("QXPrefab/" + EnemyWeapon.ToString(), transform.position, Quaternion.identity);
             re.transform.parent = AttackPoint;
             re.transform.localPosition = Vector3.zero;
             re.transform.localEulerAngles = Vector3.zero;
@@ -1143,7 +1143,7 @@ public class EnemyClass : PlayerAndEnemyClass
 
             if (meleeSword == null)
             {
-                GameObject re = (GameObject)ObjectPool.instance.Get("QXPrefab/" + WeaponType.MeleeSword.ToString(), transform.position, Quaternion.identity);
+                GameObject re = ObjectPool.instance.Get("QXPrefab/" + WeaponType.MeleeSword.ToString(), transform.position, Quaternion.identity);
                 re.transform.parent = AttackPoint;
                 re.transform.localPosition = new Vector3(0, 0,1);
                 re.transform.localEulerAngles = Vector3.zero;
@@ -1204,7 +1204,7 @@ public class EnemyClass : PlayerAndEnemyClass
 
             if (loockSword == null)
             {
-                GameObject re = (GameObject)ObjectPool.instance.Get("QXPrefab/" + WeaponType.LoockSword.ToString(), transform.position, Quaternion.identity);
+                GameObject re = ObjectPool.instance.Get("QXPrefab/" + WeaponType.LoockSword.ToString(), transform.position, Quaternion.identity);
                 re.transform.parent = AttackPoint;
                 re.transform.localPosition = new Vector3(0, 0, 1);
                 re.transform.localEulerAngles = Vector3.zero;
@@ -1303,7 +1303,7 @@ public class EnemyClass : PlayerAndEnemyClass
         transform.position = new Vector3(transform.position.x, transform.position.y + 0.3f, transform.position.z);
         if (jumpSword == null)
         {
-            GameObject re = (GameObject)ObjectPool.instance.Get("QXPrefab/" + EnemyWeapon.ToString(), transform.position, Quaternion.identity);
+            GameObject re = ObjectPool.instance.Get("QXPrefab/" + EnemyWeapon.ToString(), transform.position, Quaternion.identity);
             re.transform.parent = AttackPoint;
             re.transform.position = transform.GetComponent<Collider>().bounds.center;
             re.transform.position = new Vector3(re.transform.position.x, re.transform.position.y - 0.5f, re.transform.position.z);
@@ -1806,7 +1806,7 @@ public class EnemyClass : PlayerAndEnemyClass
                 Dspeed = 0.1f;
                 if (dashSword == null)
                 {
-                    GameObject re = (GameObject)ObjectPool.instance.Get("QXPrefab/" + EnemyWeapon.ToString(), transform.position, Quaternion.identity);
+                    GameObject re = ObjectPool.instance.Get("QXPrefab/" + EnemyWeapon.ToString(), transform.position, Quaternion.identity);
                     re.transform.parent = AttackPoint;
                     re.transform.localPosition = Vector3.zero;
                     re.transform.localEulerAngles = Vector3.zero;
@@ -2149,7 +2149,7 @@ public class EnemyClass : PlayerAndEnemyClass
 
             if (BossDrops_Fun())
             {
-                GameObject go = (GameObject)ObjectPool.instance.Get("ObjectMap/Supplies", new Vector3(0, -99, 0), Quaternion.identity);
+                GameObject go = ObjectPool.instance.Get("ObjectMap/Supplies", new Vector3(0, -99, 0), Quaternion.identity);
                 go.GetComponent<PropScript>().PropId = "11";
                 go.GetComponent<PropScript>().PropType = E_PropType.Supplies;
 
@@ -2191,7 +2191,7 @@ public class EnemyClass : PlayerAndEnemyClass
                         newid = nid.ToString();
                     } while (int.Parse(newid) % 3 == 0 || newid == "11");
 
-                    GameObject go = (GameObject)ObjectPool.instance.Get("ObjectMap/Supplies", v3, Quaternion.identity);
+                    GameObject go = ObjectPool.instance.Get("ObjectMap/Supplies", v3, Quaternion.identity);
                     go.GetComponent<PropScript>().PropId = newid;//CallCfgID
                     go.GetComponent<PropScript>().PropType = E_PropType.Supplies;
 

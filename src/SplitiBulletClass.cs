@@ -19,7 +19,7 @@ public class SplitiBulletClass : BulletClass
     {
             if (b1==null)
             {
-                b1 = (GameObject)ObjectPool.instance.Get("QXPrefab/" + name, transform.position, Quaternion.identity);
+                b1 = ObjectPool.instance.Get("QXPrefab/" + name, transform.position, Quaternion.identity);
             }
 
             b1.transform.parent = transform;
@@ -94,7 +94,7 @@ public class SplitiBulletClass : BulletClass
             {
                 for (int i = 0; i < e_Bullet.BulletNumber; i++)
                 {
-                    GameObject bullet = (GameObject)ObjectPool.instance.Get("QXPrefab/" + e_Bullet.BulletType.ToString(), tran.position, Quaternion.identity);
+                    GameObject bullet = ObjectPool.instance.Get("QXPrefab/" + e_Bullet.BulletType.ToString(), tran.position, Quaternion.identity);
                     bullet.transform.parent = tran;
                     bullet.transform.localPosition = v3[t];
                     bullet.transform.localEulerAngles = v30[t];
@@ -145,7 +145,7 @@ public class SplitiBulletClass : BulletClass
         {
             for (int i = 0; i < e_Bullet.BulletNumber; i++)
             {
-                GameObject bullet = (GameObject)ObjectPool.instance.Get("QXPrefab/" + e_Bullet.BulletType.ToString(), tran.position, Quaternion.identity);
+                GameObject bullet = ObjectPool.instance.Get("QXPrefab/" + e_Bullet.BulletType.ToString(), tran.position, Quaternion.identity);
                 bullet.transform.parent = tran;
                 bullet.transform.localPosition = v3[t];
                 bullet.transform.localEulerAngles = v31[t];
