@@ -1091,8 +1091,7 @@ public class PlayerController : MonoBehaviour
     }
     private int CheckoutElementAdd()
     {
-        int randomElement = 0;
-        randomElement = UnityEngine.Random.Range(1, 101);
+        int randomElement = UnityEngine.Random.Range(1, 101);
         if (this.skill.PoisonAttack)
         {
             if (randomElement <= 10)
